@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEditor;
+
+public class Monsters : MonoBehaviour
+{
+    /// <summary>
+    /// Static pause flags shared by every Monsters instance; set by CameraScript.
+    /// </summary>
+    public static bool AllPauseMoveAction;
+    public static bool AllPauseAttackAction;
+    public static bool AllPauseSkillAction;
+
+    void Update()
+    {
+    }
+
+
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UIFrame;
+
+/// <summary>
+/// Volume popup. Slider changes go to the music player and are stored in the system settings
+/// record.
+/// </summary>
+public class OptionSetUI : BaseUIForm
+{
+    Slider m_EvnMusicVolum;
+    Slider m_GameMusicVolum;
+
+    void Awake()
+    {
+        CurrentUIType.UIForms_ShowMode = UIFormShowMode.ReverseChange;
+        CurrentUIType.UIForms_Type = UIFormType.PopUp;
+        CurrentUIType.UIForms_LucencyType = UIFormLucenyType.Lucency;
+        RegisterBtnHandler("BackBtn", (p) => { CloseUI(); });
+        
+        m_EvnMusicVolum = UnityHelper.GetComponent<Slider>(gameObject, "EnvMusicVolum");
+        m_GameMusicVolum = UnityHelper.GetComponent<Slider>(gameObject, "GameMusicVolum");
+
+        // Listeners are added before the initial values are set, so setting the values fires them
+        // once and writes the same values back.
+        m_EvnMusicVolum.onValueChanged.AddListener(OnEvnMusicVolumChange);
+        m_GameMusicVolum.onValueChanged.AddListener(OnGameMusicVolumChange);
+
+        m_EvnMusicVolum.value = BackgroundMusicPlayer.Instance.ambientVolume;
+        m_GameMusicVolum.value = BackgroundMusicPlayer.Instance.musicVolume;
+    }
+
+    private void OnEvnMusicVolumChange(float value)
+    {
+        BackgroundMusicPlayer.Instance.ambientVolume = m_EvnMusicVolum.value;
+
+        // Moving a slider unmutes its channel, so a changed volume is heard at once.
+        BackgroundMusicPlayer.Instance.UnmuteJustAmbient();
+        PlayerRecordManager.Instance.SystemSetRecord().AmbientVolume = value;
+    }
+
+    private void OnGameMusicVolumChange(float value)
+    {
+        BackgroundMusicPlayer.Instance.musicVolume = m_GameMusicVolum.value;
+
+        BackgroundMusicPlayer.Instance.UnmuteJustMustic();
+        PlayerRecordManager.Instance.SystemSetRecord().MusicVolume = value;
+    }
+
+    private void OnDestroy()
+    {
+        m_EvnMusicVolum.onValueChanged.RemoveListener(OnEvnMusicVolumChange);
+        m_GameMusicVolum.onValueChanged.RemoveListener(OnGameMusicVolumChange);
+
+        m_EvnMusicVolum = null;
+        m_GameMusicVolum = null;
+    }
+}

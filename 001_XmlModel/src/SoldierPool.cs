@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
+
+
+/// <summary>
+/// One pool per role name, shared through a static map and created lazily on first request.
+/// </summary>
+public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
+{
+    string m_Name;
+    AsyncOperationHandle m_SoldierPrefabHandle;
+
+    protected static Dictionary<string, SoldierPool> s_PoolInstances = new Dictionary<string, SoldierPool>();
+
+    public void Init(XmlModel.RoleDataConfig charConfig, GameObject p, AsyncOperationHandle handle)
+    {
+        m_Name = charConfig.Name;
+        m_PoolObjectPrefab = p;
+        m_SoldierPrefabHandle = handle;
+
+        // Starts ID counter and name prefix used by CreateNewPoolObject.
+        m_CreatePoolObjID = 1;
+        m_PreName = "po";
+
+        // Uses initialPoolCount as it is at this point; GetObjectPool assigns the requested count
+        // only after Init, so the prewarm uses the earlier value.
+        for (int i = 0; i < initialPoolCount; ++i)
+        {
+            SoldierObject caper = CreateNewPoolObject();
+
+            caper.m_RoleBehaviour.ID = charConfig.ID;
+            PLog.Debug("初始化SoldierPool：" + caper.instance.name);
+            pool.Add(caper);
+        }
+
+    }
+
+    void OnDestroy()
+    {
+        // Clears every pool entry, not only this one, so the next request reloads from
+        // Addressables.
+        s_PoolInstances.Clear();
+        // Releases the prefab handle this pool kept from loading.
+        Addressables.Release(m_SoldierPrefabHandle);
+    }
+
+
+    public static void GetObjectPool(int id, Action<SoldierPool> action, int initialPoolCount = 10)
+    {
+        XmlModel.RoleDataConfig roleConfig = XmlModel.XmlDataManager.Instance.GetRoleDataConfig(id);
+
+        SoldierPool objPool = null;
+
+        // Reuses the cached pool and calls back at once; two requests before the first load
+        // completes each start a separate load.
+        if (s_PoolInstances.TryGetValue(roleConfig.Name, out objPool))
+        {
+            action(objPool);
+        }
+        else
+        {
+            var charConfig = XmlModel.XmlDataManager.Instance.GetCharConfig(roleConfig.Resource);
+            Addressables.LoadAssetAsync<GameObject>(charConfig.ResourcName).Completed += (handle) =>
+            {
+                if (handle.Status == AsyncOperationStatus.Succeeded)
+                {
+                    var go = handle.Result;
+                    GameObject _go = new GameObject(go.name + "_Pool");
+                    objPool = _go.AddComponent<SoldierPool>();
+                    objPool.m_CharID = charConfig.ID;
+                    objPool.Init(roleConfig, go, handle);
+                    objPool.initialPoolCount = initialPoolCount;
+                    // Stored under the char config name while lookup uses the role config name;
+                    // these must match for the cache to be hit.
+                    s_PoolInstances[charConfig.Name] = objPool;
+                    action(objPool);
+                }
+            };
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+public class TeamMgr : BaseManager
+{
+    private Dictionary<int, Team> _teamDic;
+
+    /// <summary>
+    /// Singleton reached through BaseManager, like the other managers.
+    /// </summary>
+    public static TeamMgr GetInstance()
+    {
+        return BaseManager.Get<TeamMgr>();
+    }
+}
