@@ -51,8 +51,9 @@ public class GuideVideoUI : BaseUIForm
     public override void Display()
     {
         base.Display();
-        // Setting isOn to false fires the handler, which removes the current video from the seen
-        // list in the record.
+        // The name is cleared first, so resetting the toggle does not touch the previous video's
+        // entry; UpdateData then sets the new name.
+        m_CurrentVideoName = "";
         m_Toggle.isOn = false;
         GameRoot.Instance.PauseGame(true, true);
 
@@ -62,6 +63,7 @@ public class GuideVideoUI : BaseUIForm
     {
         base.ReDisplay();
         GameRoot.Instance.PauseGame(true, true);
+        m_CurrentVideoName = "";
         m_Toggle.isOn = false;
     }
 

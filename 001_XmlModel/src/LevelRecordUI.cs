@@ -104,8 +104,8 @@ public class LevelRecordUI : BaseUIForm
         {
             item.UpdateLevelContext();
         }
-        // Page index is the top level divided by 18, so top level 20 scrolls to panel 1.
-        Vector2 v2 = CenterPoint(m_PanelList[m_PlayerRecord.GetTopLevel() / LevelPanel.PANEL_LEVEL_NUM].GetComponent<RectTransform>());
+        // Levels 1-18 are on panel 0, 19-36 on panel 1, and so on.
+        Vector2 v2 = CenterPoint(m_PanelList[(m_PlayerRecord.GetTopLevel() - 1) / LevelPanel.PANEL_LEVEL_NUM].GetComponent<RectTransform>());
         m_ScrollRect.normalizedPosition = v2;
         
         if (PangleAdManager.Instance.ExpressRewardAdIsLoad() == false)

@@ -177,7 +177,7 @@ public class RoleBehaviour : BaseObject
         m_IsRubberSend = false;
         m_GroundMoveDirect = 0;
         m_CheckHead = false;
-		m_FlyLayer = LayerMask.NameToLayer("fly");
+		m_FlyLayer = LayerMask.NameToLayer("Fly");
         m_IsSetDesX = false;
         m_IsUpSpring = false;
         m_UpSpringTimer = 0f;

@@ -58,7 +58,7 @@ public class ScenesManager : MonoBehaviour
             {
                 yield break;
             }
-            UIFrame.MessageCenter.SendMessage(UICmd.Game, UIParam.ChangeSceneLoadingProcess, handle.PercentComplete);
+            UIFrame.MessageCenter.SendMessage(UICmd.Game, UIParam.ChangeSceneLoadingProcess, handle.PercentComplete * 100);
             // One frame is yielded before checking IsDone, so progress is sent at least once.
             yield return null;
             if (handle.IsDone)

@@ -73,9 +73,7 @@ public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
                     objPool.m_CharID = charConfig.ID;
                     objPool.Init(roleConfig, go, handle);
                     objPool.initialPoolCount = initialPoolCount;
-                    // Stored under the char config name while lookup uses the role config name;
-                    // these must match for the cache to be hit.
-                    s_PoolInstances[charConfig.Name] = objPool;
+                    s_PoolInstances[roleConfig.Name] = objPool;
                     action(objPool);
                 }
             };

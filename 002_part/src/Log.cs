@@ -75,7 +75,7 @@ public class LogTxtManager
         // most once. The file is appended to, not rewritten.
         for (int i = m_LastWriteFileIndex; i < m_LogTxt.Count; ++i)
         {
-            sw.WriteLine(m_LogTxt[i] + "/n");
+            sw.WriteLine(m_LogTxt[i]);
         }
         m_LastWriteFileIndex = m_LogTxt.Count;
         sw.Close();
