@@ -17,7 +17,8 @@ class UpLoadInfo
 //统计玩家信息，玩家id，玩家进行到那个一个关卡，在这个关卡停留的时间，用于分析玩家
 public class InfoUpLoadMgr : MonoBehaviour
 {
-    const string SERVER_URL = "http://203.0.113.47/record.php";
+    // STATS_SERVER_URL, read once, points the uploads at another server (for example one on this machine).
+    static readonly string SERVER_URL = System.Environment.GetEnvironmentVariable("STATS_SERVER_URL") ?? "http://203.0.113.47/record.php";
 
     //方便数据分析和上传统一格式
     string m_SystemInfo;
