@@ -291,7 +291,7 @@ public class GameRoot : MonoBehaviour
         {
             case LogType.Error:
             case LogType.Exception:
-                LogTxtManager.Instance.Write("[" + Time.realtimeSinceStartup.ToString() + "]" + condition);
+                LogTxtManager.Instance.AddLog(condition);
                 break;
             default:
                 break;

@@ -12,5 +12,18 @@ public class LocalSaveMgr : BaseManager
         return BaseManager.Get<LocalSaveMgr>();
     }
 
+    /// <summary>
+    /// The PlayerPrefs value of key; 0 if it was never set.
+    /// </summary>
+    public int GetInt(string key)
+    {
+        return PlayerPrefs.GetInt(key);
+    }
+
+    public void SetInt(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+    }
+
 
 }

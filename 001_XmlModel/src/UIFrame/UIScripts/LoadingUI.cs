@@ -13,7 +13,7 @@ namespace UIFrame.UIScripts
         {
             CurrentUIType.UIForms_Type = UIFormType.Normal;
             CurrentUIType.UIForms_ShowMode = UIFormShowMode.Normal;
-            CurrentUIType.UIForms_LucenyType = UIFormLucenyType.ImPentrable;
+            CurrentUIType.UIForms_LucencyType = UIFormLucenyType.ImPentrable;
         }
 
     }

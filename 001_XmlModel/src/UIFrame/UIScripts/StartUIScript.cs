@@ -17,7 +17,7 @@ namespace UIFrame.UIScripts
         {
             CurrentUIType.UIForms_Type = UIFormType.Normal;
             CurrentUIType.UIForms_ShowMode = UIFormShowMode.Normal;
-            CurrentUIType.UIForms_LucenyType = UIFormLucenyType.Lucency;
+            CurrentUIType.UIForms_LucencyType = UIFormLucenyType.Lucency;
             StartBtn.onClick.AddListener(StartGame);
             ExitGameBtn.onClick.AddListener(ExitGame);
         }
