@@ -92,7 +92,7 @@ public class DestinationJudgeManager : MonoBehaviour
                 playerRecord.Xunzhang += m_XunzhangNum;
                 PlayerRecordManager.Instance.PassLevel(curLevel, GetPassStarNum());
                 LevelConfig levelConfig = SceneRoot.Instance.LevelConfig;
-                if (levelConfig.OpenTowerType != TowerType.NONE)
+                if (levelConfig.OpenTowerType != (int)TowerType.NONE)
                 {
                     playerRecord.AddOpenTowerType(levelConfig.OpenTowerType);
                 }

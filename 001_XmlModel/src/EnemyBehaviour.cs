@@ -322,7 +322,7 @@ public class EnemyBehaviour : BaseObject
     /// </summary>
     public void ScanForMonster()
     {
-        if (m_RoleBehaviour.AttackType == TargetType.NONE)
+        if (m_RoleBehaviour.AttackType == AttackType.NO_DAMAGE)
         {
             return;
         }
@@ -374,7 +374,7 @@ public class EnemyBehaviour : BaseObject
         if (tower == m_TowerRange)
         {
             PLog.Debug(gameObject, "离开塔{0}的范围", tower.name);
-            if (m_RoleBehaviour.Target == transform)
+            if (m_RoleBehaviour.Target == tower.TowerBase.transform)
             {
                 PLog.Debug(gameObject, "离开塔{0}的范围，放弃目标 {1}", tower.name, m_RoleBehaviour.Target);
                 m_RoleBehaviour.ForgetTarget();

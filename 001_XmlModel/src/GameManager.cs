@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using UIFrame;
 using UnityEngine.AddressableAssets;
@@ -27,6 +28,23 @@ public class GameManager : BaseManager {
 
     [HideInInspector]
     public bool NeedTeach;
+
+    /// <summary>
+    /// Map line of each hero and monster, rebuilt by SubAreaLogicScript.
+    /// </summary>
+    public static List<int> HeroCurSubLine = new List<int>();
+    public static List<int> monsterCurSubLine = new List<int>();
+
+    /// <summary>
+    /// The prototype's timer access; the game's timers all live in TimerHeap.
+    /// </summary>
+    public static class TimerMgr
+    {
+        public static void PauseAllTimer()
+        {
+            TimerHeap.Pause(true);
+        }
+    }
 
     public Heros HeroScripts
     {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Profiling;
 
@@ -10,6 +11,18 @@ public class Heros : MonoBehaviour
     public static bool AllPauseMoveAction;
     public static bool AllPauseAttackAction;
     public static bool AllPauseSkillAction;
+
+    /// <summary>
+    /// The hero objects, assigned in the scene.
+    /// </summary>
+    public List<GameObject> AllHeroObjs = new List<GameObject>();
+
+    public void ChangePauseState(bool pause)
+    {
+        AllPauseMoveAction = pause;
+        AllPauseAttackAction = pause;
+        AllPauseSkillAction = pause;
+    }
 
     void Update()
     {

@@ -174,7 +174,7 @@ public class HourGlassTowerEff : MonoBehaviour
         if (jump)
         {
             // Soldiers in the middle of a jump are ignored.
-            if (jump.JumpState != Jump.State.NONE)
+            if (jump.JumpState != JumpState.NONE)
             {
                 return;
             }

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UIFrame;
 using UnityEngine.AddressableAssets;
+using XmlModel;
 
 /// <summary>
 /// One page of level buttons laid out as a 3 by 6 grid, PANEL_LEVEL_NUM levels per page.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEditor;
 
@@ -9,6 +10,11 @@ public class Monsters : MonoBehaviour
     public static bool AllPauseMoveAction;
     public static bool AllPauseAttackAction;
     public static bool AllPauseSkillAction;
+
+    /// <summary>
+    /// The monster objects, assigned in the scene.
+    /// </summary>
+    public List<GameObject> AllMonsterObjs = new List<GameObject>();
 
     void Update()
     {

@@ -95,7 +95,7 @@ public class TipsManager : MonoBehaviour
 
     void CreateTip(Vector2 pos, string txt)
     {
-        Entry instance = m_TipsPool.Pop(pos);
+        EntryObject instance = m_TipsPool.Pop(pos);
         FlyTips tip = instance.instance.GetComponent<FlyTips>();
         tip.SetTxt(txt);
     }

@@ -38,6 +38,8 @@ public static class UIDefine
     public static readonly string TopTextLoopUI = "TopTextLoopUI";
     public static readonly string GuideVideoUI = "GuideVideoUI";
     public static readonly string BombUI = "BombUI";
+    public static readonly string TeachUI = "TeachUI";
+    public static readonly string TitleUI = "TitleUI";
 
 }
 

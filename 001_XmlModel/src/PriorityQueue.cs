@@ -126,7 +126,7 @@ public class PriorityQueue<T> where T : IComparable<T>
     /// <summary>
     /// Yields items in heap storage order, not sorted order.
     /// </summary>
-    public IEnumerator GetEnumerator()
+    public IEnumerator<T> GetEnumerator()
     {
         for (int i = 0; i < items.Count; i++)
         {

@@ -206,7 +206,7 @@ public class SpringTowerEff : MonoBehaviour
             {
                 Jump jump = helper.GetComponent<Jump>();
                 // Only soldiers not already jumping and still on ground take the jump.
-                if (jump && jump.JumpState == Jump.State.NONE)
+                if (jump && jump.JumpState == JumpState.NONE)
                 {
                     if (null == helper.CurrentGroundObj)
                     {

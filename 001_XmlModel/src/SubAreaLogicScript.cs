@@ -11,7 +11,7 @@ public class SubAreaLogicScript : MonoBehaviour
         if (collider.CompareTag("Hero"))
         {
             GameManager.HeroCurSubLine.Clear();
-            foreach (GameObject hero in GameManager.HeroScripts.AllHeroObjs)
+            foreach (GameObject hero in GameManager.GetInstance().HeroScripts.AllHeroObjs)
             {
                 GameManager.HeroCurSubLine.Add(hero.GetComponent<HeroBaseAttr>().CurLineOnMap);
             }
@@ -19,7 +19,7 @@ public class SubAreaLogicScript : MonoBehaviour
         else if (collider.CompareTag("Monster"))
         {
             GameManager.monsterCurSubLine.Clear();
-            foreach (GameObject monster in GameManager.MonsterScripts.AllMonsterObjs)
+            foreach (GameObject monster in GameManager.GetInstance().MonsterScripts.AllMonsterObjs)
             {
                 GameManager.monsterCurSubLine.Add(monster.GetComponent<MonsterBaseAttr>().CurLineOnMap);
             }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class TeamMgr : BaseManager
 {
-    private Dictionary<int, Team> _teamDic;
+    private Dictionary<int, Group> _teamDic;
 
     /// <summary>
     /// Singleton reached through BaseManager, like the other managers.

@@ -27,7 +27,7 @@ public class TestSpring : MonoBehaviour
         {
             var Jump = coll.GetComponent<Jump>();
             // Skips colliders without a Jump and roles already jumping.
-            if (Jump && Jump.JumpState == Jump.JumpStateEnum.NO)
+            if (Jump && Jump.JumpState == JumpState.NONE)
             {
                 var roleBehaviour = coll.GetComponent<RoleBehaviour>();
                 // Roles in the air are left alone.

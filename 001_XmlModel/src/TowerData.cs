@@ -16,6 +16,7 @@ public enum TowerIDEnum
 
 public enum TowerType
 {
+    NONE = 0,
     TOWER_SOLDIER = 1,
     TOWER_SPRING = 2,
     TOWER_ARROW = 3,
