@@ -33,23 +33,30 @@ public sealed class StatsServer : IDisposable
             HttpListenerContext context;
             try { context = m_Listener.GetContext(); }
             catch (Exception) { return; }
-            bool isRecord = context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath == "/record.php";
-            if (isRecord)
+            try
             {
-                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                var fields = new Dictionary<string, string>();
-                foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
+                bool isRecord = context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath == "/record.php";
+                if (isRecord)
                 {
-                    string[] kv = pair.Split('=', 2);
-                    fields[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "";
+                    string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    var fields = new Dictionary<string, string>();
+                    foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        string[] kv = pair.Split('=', 2);
+                        fields[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "";
+                    }
+                    Console.WriteLine("record.php: " + string.Join(", ", fields.Select(f => f.Key + "=" + f.Value)));
+                    Posts.Add(fields);
                 }
-                Console.WriteLine("record.php: " + string.Join(", ", fields.Select(f => f.Key + "=" + f.Value)));
-                Posts.Add(fields);
+                context.Response.StatusCode = isRecord ? 200 : 404;
+                using (var writer = new StreamWriter(context.Response.OutputStream))
+                {
+                    writer.Write(isRecord ? "ok" : "not found");
+                }
             }
-            context.Response.StatusCode = isRecord ? 200 : 404;
-            using (var writer = new StreamWriter(context.Response.OutputStream))
+            catch (Exception)
             {
-                writer.Write(isRecord ? "ok" : "not found");
+                // A client that gave up (the game's requests time out after 1 s) does not stop the server.
             }
         }
     }
