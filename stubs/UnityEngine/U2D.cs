@@ -12,7 +12,6 @@ namespace UnityEngine.U2D
         public int GetPointCount() { return m_Points.Count; }
         public Vector3 GetPosition(int index) { return m_Points[index]; }
         public void InsertPointAt(int index, Vector3 point) { m_Points.Insert(index, point); }
-        public void Clear() { m_Points.Clear(); }
     }
 
     public class SpriteShapeController : MonoBehaviour
