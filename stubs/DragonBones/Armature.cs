@@ -99,6 +99,8 @@ namespace DragonBones
             newSlot.armature = this;
             GameObject display = new GameObject(name);
             display.transform.SetParent(m_Proxy.transform, false);
+            // A slot's display is drawn by a mesh renderer, whose bounds the game reads.
+            display.AddComponent<MeshRenderer>();
             newSlot.display = display;
             m_Slots.Add(newSlot);
             return newSlot;
