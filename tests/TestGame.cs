@@ -4,6 +4,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.U2D;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -41,6 +43,80 @@ static class TestGame
         s_Booted = true;
         new GameObject("Initializer").AddComponent<Initializer>();
         StandIn.Run(2f);
+    }
+
+    /// <summary>Boots, clears the save slots and plays on a new record, as a click on an empty slot does.</summary>
+    public static PlayerRecord UseNewRecord()
+    {
+        Boot();
+        foreach (int id in new System.Collections.Generic.List<int>(PlayerRecordManager.Instance.PlayerRecords.Keys))
+        {
+            PlayerRecordManager.Instance.DelRecord(id);
+        }
+        PlayerRecordManager.Instance.UseRecord(PlayerRecordManager.Instance.CreateRecord());
+        return PlayerRecordManager.Instance.GetCurrentRecord();
+    }
+
+    private static GameObject[] s_Prefabs = new GameObject[0];
+
+    /// <summary>
+    /// Plays level 1 on a new record, entered through ScenesManager on a scene holding the least that
+    /// SceneRoot.Init needs; with monsters, its spawner gets an AxeMan prefab (and the head marker the
+    /// game hangs on it). Returns the city's judge.
+    /// </summary>
+    public static DestinationJudgeManager EnterLevel1(bool withMonsters)
+    {
+        UseNewRecord();
+        if (withMonsters)
+        {
+            GameObject monster = new GameObject("AxeMan");
+            monster.AddComponent<DragonBones.UnityArmatureComponent>();
+            monster.AddComponent<BoxCollider2D>();
+            monster.AddComponent<MonsterRoot>();
+            GameObject head = new GameObject("HeadObj");
+            head.AddComponent<HeadObj>();
+            new GameObject("IDText").AddComponent<Text>().transform.SetParent(head.transform);
+            GameObject bar = new GameObject("HpBar");
+            bar.transform.SetParent(head.transform);
+            new GameObject("Bar").AddComponent<Image>().transform.SetParent(bar.transform);
+            s_Prefabs = new[] { monster, head };
+        }
+        foreach (GameObject prefab in s_Prefabs)
+        {
+            prefab.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(prefab);
+            StandInContent.Register(prefab.name, prefab);
+        }
+        DestinationJudgeManager judge = null;
+        StandInContent.RegisterScene(XmlModel.XmlDataManager.Instance.GetLevelConfig(1).Scene, () =>
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            GameObject ground = new GameObject("Ground");
+            ground.AddComponent<SpriteShapeController>().spline.InsertPointAt(0, Vector3.zero);
+            ground.AddComponent<SpriteRenderer>();
+            ground.AddComponent<EdgeCollider2D>().points = new[] { new Vector2(-30, 0), new Vector2(30, 0) };
+            GameObject city = new GameObject("MainCity") { tag = ProjectDefine.TAG_MAINCITY };
+            city.AddComponent<MainCity>();
+            judge = city.AddComponent<DestinationJudgeManager>();
+            new GameObject("SceneRoot").AddComponent<SceneRoot>();
+        });
+        GameRoot.Instance.ScenesManager.ChangeScene(1);
+        Frames(0.5f);
+        return judge;
+    }
+
+    /// <summary>Goes home from the level and takes its prefabs and scene content away again.</summary>
+    public static void LeaveLevel()
+    {
+        GameRoot.Instance.ScenesManager.GoHome();
+        Frames(0.5f);
+        foreach (GameObject prefab in s_Prefabs)
+        {
+            UnityEngine.Object.Destroy(prefab);
+        }
+        s_Prefabs = new GameObject[0];
+        StandInContent.RegisterScene(XmlModel.XmlDataManager.Instance.GetLevelConfig(1).Scene, () => { });
+        Frames(0.1f);
     }
 
     /// <summary>Advances the stand-in engine by that much game time.</summary>
