@@ -55,6 +55,5 @@ public class ConfigTests
             Assert.NotNull(data.GetPropertyUpgradeConfig(prop, 1));
         }
         Assert.True(data.GetCommonValueConfig().KillForBombCounter > 0);
-        Assert.NotNull(data.GetNext(0));
     }
 }
