@@ -30,6 +30,7 @@ public class HoterBox:MonoBehaviour
         m_Instance = this;
         m_ShutTime = TimeUtil.GetTimeStamp();
         m_LastObjHotTime = 0;
+        MessageCenter.AddMsgListener(UIMsg.TowerList.Cmd, UIMsg.TowerList.AddNewBomb, OnAddNewBomb);
     }
 
     private void OnAddNewBomb(object p)
