@@ -33,6 +33,15 @@ namespace UnityEngine
 
         internal abstract void GetAabb(out Vector2 min, out Vector2 max);
 
+        /// <summary>The world box of a collider of this local size around its center.</summary>
+        internal void GetBoxAabb(Vector2 size, out Vector2 min, out Vector2 max)
+        {
+            Vector2 c = WorldCenter, s = AbsScale;
+            float hx = size.x * s.x / 2, hy = size.y * s.y / 2;
+            min = new Vector2(c.x - hx, c.y - hy);
+            max = new Vector2(c.x + hx, c.y + hy);
+        }
+
         /// <summary>Default (box-like) shapes: the AABB against a circle.</summary>
         internal virtual bool OverlapCircle(Vector2 c, float r)
         {
@@ -58,10 +67,7 @@ namespace UnityEngine
 
         internal override void GetAabb(out Vector2 min, out Vector2 max)
         {
-            Vector2 c = WorldCenter, s = AbsScale;
-            float hx = size.x * s.x / 2, hy = size.y * s.y / 2;
-            min = new Vector2(c.x - hx, c.y - hy);
-            max = new Vector2(c.x + hx, c.y + hy);
+            GetBoxAabb(size, out min, out max);
         }
     }
 
@@ -72,10 +78,7 @@ namespace UnityEngine
 
         internal override void GetAabb(out Vector2 min, out Vector2 max)
         {
-            Vector2 c = WorldCenter, s = AbsScale;
-            float hx = size.x * s.x / 2, hy = size.y * s.y / 2;
-            min = new Vector2(c.x - hx, c.y - hy);
-            max = new Vector2(c.x + hx, c.y + hy);
+            GetBoxAabb(size, out min, out max);
         }
     }
 
