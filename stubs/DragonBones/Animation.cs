@@ -2,7 +2,6 @@
 // no armature data is loaded, so every clip exists with a default length and nothing is drawn; the clock is
 // advanced by UnityArmatureComponent on each frame. START is sent when a clip starts, COMPLETE when it has played
 // its loops; one clip plays at a time.
-using System;
 using System.Collections.Generic;
 
 namespace DragonBones
@@ -122,7 +121,7 @@ namespace DragonBones
         /// Same as Play: clips switch at once and only one plays, so the fade time, layer, group and fade-out mode
         /// (the game's AnimationFadeOutMode) are not used.
         /// </summary>
-        public AnimationState FadeIn(string animationName, float fadeInTime, int playTimes, int layer, string group, Enum fadeOutMode)
+        public AnimationState FadeIn(string animationName, float fadeInTime, int playTimes, int layer, string group, AnimationFadeOutMode fadeOutMode)
         {
             return Play(animationName, playTimes);
         }

@@ -1,7 +1,6 @@
 // Stand-in for the DragonBones runtime's Unity armature component (the DragonBones runtime is not available here):
 // holds an Armature, advances its animation on every frame by the scaled delta time and hands START/COMPLETE
 // events to the listeners; nothing is rendered, sortingOrder is only held.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +11,7 @@ namespace DragonBones
         public int sortingOrder;
 
         private Armature m_Armature;
-        private readonly Dictionary<string, List<Action<string, EventObject>>> m_Listeners = new Dictionary<string, List<Action<string, EventObject>>>();
+        private readonly Dictionary<string, List<ListenerDelegate<EventObject>>> m_Listeners = new Dictionary<string, List<ListenerDelegate<EventObject>>>();
 
         public Armature armature
         {
@@ -35,20 +34,20 @@ namespace DragonBones
         /// The game passes its handlers as method groups; they take (string type, EventObject eventObject), the shape
         /// of the game's ListenerDelegate&lt;EventObject&gt;, which this assembly cannot name (it is in the game's).
         /// </summary>
-        public void AddDBEventListener(string type, Action<string, EventObject> listener)
+        public void AddDBEventListener(string type, ListenerDelegate<EventObject> listener)
         {
-            List<Action<string, EventObject>> list;
+            List<ListenerDelegate<EventObject>> list;
             if (!m_Listeners.TryGetValue(type, out list))
             {
-                list = new List<Action<string, EventObject>>();
+                list = new List<ListenerDelegate<EventObject>>();
                 m_Listeners[type] = list;
             }
             list.Add(listener);
         }
 
-        public void RemoveDBEventListener(string type, Action<string, EventObject> listener)
+        public void RemoveDBEventListener(string type, ListenerDelegate<EventObject> listener)
         {
-            List<Action<string, EventObject>> list;
+            List<ListenerDelegate<EventObject>> list;
             if (m_Listeners.TryGetValue(type, out list))
             {
                 list.Remove(listener);
@@ -58,10 +57,10 @@ namespace DragonBones
         /// <summary>Calls the listeners of that type; a listener may add or remove listeners while it runs.</summary>
         internal void DispatchDBEvent(string type, EventObject eventObject)
         {
-            List<Action<string, EventObject>> list;
+            List<ListenerDelegate<EventObject>> list;
             if (m_Listeners.TryGetValue(type, out list))
             {
-                foreach (Action<string, EventObject> listener in list.ToArray())
+                foreach (ListenerDelegate<EventObject> listener in list.ToArray())
                 {
                     listener(type, eventObject);
                 }
