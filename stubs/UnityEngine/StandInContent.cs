@@ -11,7 +11,6 @@ namespace UnityEngine
     public static class StandInContent
     {
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
-        static readonly Dictionary<string, List<Object>> s_Labels = new Dictionary<string, List<Object>>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), Object> s_Placeholders = new Dictionary<(Type, string), Object>();
 
@@ -25,14 +24,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Makes an asset (e.g. a prefab built in code) loadable by key, and by label if one is given.</summary>
-        public static void Register(string key, Object asset, string label = null)
+        /// <summary>Makes an asset (e.g. a prefab built in code) loadable by key.</summary>
+        public static void Register(string key, Object asset)
         {
             s_Assets[key] = asset;
-            if (label == null) return;
-            List<Object> list;
-            if (!s_Labels.TryGetValue(label, out list)) s_Labels[label] = list = new List<Object>();
-            list.Add(asset);
         }
 
         /// <summary>Code that builds a scene's objects when the scene key is loaded.</summary>
@@ -97,18 +92,10 @@ namespace UnityEngine
             return Placeholder(type, Path.GetFileName(key));
         }
 
-        /// <summary>Everything under a label as T: registered assets, then the folder's files.</summary>
+        /// <summary>Everything under a label as T: the folder's files (no prefabs are shipped).</summary>
         internal static List<T> LoadLabel<T>(string label)
         {
             List<T> result = new List<T>();
-            List<Object> list;
-            if (label != null && s_Labels.TryGetValue(label, out list))
-            {
-                foreach (Object o in list)
-                {
-                    if (o is T t) result.Add(t);
-                }
-            }
             if (IsPrefabType(typeof(T))) return result;
             foreach (string file in LabelFiles(label))
             {
