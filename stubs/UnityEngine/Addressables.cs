@@ -23,7 +23,6 @@ namespace UnityEngine.AddressableAssets
     public class AssetLabelReference
     {
         [field: SerializeField] public string labelString { get; set; }
-        public object RuntimeKey { get { return labelString; } }
     }
 
     public static class Addressables

@@ -16,34 +16,20 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public int pointerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public InputButton button { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
     }
 
     public class AxisEventData : BaseEventData
     {
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public Vector2 moveVector { get; set; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance;
-        public Vector2 screenPosition;
     }
 
     /// <summary>No raycasters exist here, so RaycastAll finds nothing.</summary>
@@ -65,10 +51,6 @@ namespace UnityEngine.EventSystems
         {
             raycastResults.Clear();
         }
-
-        public bool IsPointerOverGameObject() { return false; }
-
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 
     /// <summary>Base of the game's EventTriggerListener; the callbacks do nothing until overridden.</summary>

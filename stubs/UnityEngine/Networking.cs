@@ -41,9 +41,6 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
-        public bool isDone { get { return m_Operation != null && m_Operation.isDone; } }
-        public bool isNetworkError { get { return result == Result.ConnectionError; } }
-        public bool isHttpError { get { return result == Result.ProtocolError; } }
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
@@ -127,11 +124,6 @@ namespace UnityEngine.Networking
             error = errorText;
             downloadHandler.text = body ?? "";
             m_Operation.SetDone();
-        }
-
-        public void Abort()
-        {
-            if (m_Cancel != null) m_Cancel.Cancel();
         }
 
         public void Dispose()

@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
@@ -28,15 +27,6 @@ namespace UnityEngine
                 }
             }
             return result;
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            foreach (Collider2D c in Live(layerMask))
-            {
-                if (c.OverlapCircle(point, radius)) return c;
-            }
-            return null;
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
@@ -86,12 +76,6 @@ namespace UnityEngine
         {
             if (float.IsInfinity(distance) || distance > 1e6f) distance = 1e6f;
             return origin + direction.normalized * distance;
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            List<RaycastHit2D> hits = Cast(origin, RayEnd(origin, direction, distance), layerMask);
-            return hits.Count > 0 ? hits[0] : new RaycastHit2D();
         }
 
         public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

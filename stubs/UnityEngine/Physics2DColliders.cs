@@ -209,24 +209,9 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
         [field: SerializeField] public float gravityScale { get; set; } = 1;
-        [field: SerializeField] public float mass { get; set; } = 1;
         [field: SerializeField] public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
         [field: SerializeField] public bool simulated { get; set; } = true;
         [field: SerializeField] public RigidbodyConstraints2D constraints { get; set; }
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
-        public void MovePosition(Vector2 position) { this.position = position; }
     }
 
     public struct RaycastHit2D
@@ -235,10 +220,6 @@ namespace UnityEngine
         public Vector2 point { get; set; }
         public float distance { get; set; }
         public float fraction { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public class Collision2D
@@ -249,6 +230,5 @@ namespace UnityEngine
         public Rigidbody2D otherRigidbody { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 }

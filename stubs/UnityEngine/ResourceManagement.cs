@@ -48,9 +48,9 @@ namespace UnityEngine.ResourceManagement
 
 namespace UnityEngine.ResourceManagement.ResourceLocations
 {
-    public interface IResourceLocation
+    /// <summary>The game only imports this namespace; a namespace exists only when it declares a type.</summary>
+    internal static class NamespacePlaceholder
     {
-        string PrimaryKey { get; }
     }
 }
 
@@ -142,7 +142,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool IsDone { get { return m_Op != null && m_Op.IsDone; } }
         public float PercentComplete { get { return IsDone ? 1f : 0f; } }
         public string DebugName { get { return m_Op != null ? m_Op.DebugName : null; } }
-        public bool IsValid() { return m_Op != null; }
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {
@@ -166,18 +165,8 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         internal AsyncOperationHandle(StandInOperation op) { m_Op = op; }
 
-        public object Result { get { return m_Op != null ? m_Op.Result : null; } }
-        public AsyncOperationStatus Status { get { return m_Op != null ? m_Op.Status : AsyncOperationStatus.None; } }
         public bool IsDone { get { return m_Op != null && m_Op.IsDone; } }
         public float PercentComplete { get { return IsDone ? 1f : 0f; } }
-        public string DebugName { get { return m_Op != null ? m_Op.DebugName : null; } }
-        public bool IsValid() { return m_Op != null; }
-
-        public event Action<AsyncOperationHandle> Completed
-        {
-            add { AsyncOperationHandle self = this; m_Op.AddCompleted(value, () => value(self)); }
-            remove { m_Op.RemoveCompleted(value); }
-        }
 
         object IEnumerator.Current { get { return null; } }
         bool IEnumerator.MoveNext() { return !IsDone; }

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     {
         [field: SerializeField] public Color color { get; set; } = Color.white;
         [field: SerializeField] public Material material { get; set; }
-        [field: SerializeField] public bool raycastTarget { get; set; } = true;
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -21,8 +20,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         [SerializeField] float m_FillAmount = 1;
-
-        [field: SerializeField] public Sprite sprite { get; set; }
 
         public float fillAmount
         {
@@ -109,8 +106,6 @@ namespace UnityEngine.UI
     /// <summary>Its toggles are the active ones whose group is this one.</summary>
     public class ToggleGroup : UIBehaviour
     {
-        [field: SerializeField] public bool allowSwitchOff { get; set; }
-
         internal void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle t in FindObjectsOfType<Toggle>())
@@ -153,12 +148,6 @@ namespace UnityEngine.UI
         {
             get { return normalizedPosition.x; }
             set { normalizedPosition = new Vector2(value, normalizedPosition.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return normalizedPosition.y; }
-            set { normalizedPosition = new Vector2(normalizedPosition.x, value); }
         }
     }
 
