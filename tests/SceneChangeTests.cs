@@ -30,4 +30,27 @@ public class SceneChangeTests
         Assert.Equal(0, scenes.CurrentSceneID());
         Assert.Equal("HomeMusic", GameRoot.Instance.GetComponent<AudioSource>().clip.name);
     }
+
+    [Fact]
+    public void AFailedSceneLoadIsNotEntered()
+    {
+        TestGame.UseNewRecord();
+        ScenesManager scenes = GameRoot.Instance.ScenesManager;
+        string scene = XmlDataManager.Instance.GetLevelConfig(2).Scene;
+        StandInContent.RegisterScene(scene, () => throw new System.IO.FileNotFoundException(scene));
+        bool entered = false;
+        try
+        {
+            scenes.ChangeScene(2, () => entered = true);
+            TestGame.Frames(0.5f);
+        }
+        finally
+        {
+            StandInContent.RegisterScene(scene, () => { });
+            scenes.GoHome();
+            TestGame.Frames(0.5f);
+        }
+
+        Assert.False(entered);
+    }
 }

@@ -59,9 +59,9 @@ public class ScenesManager : MonoBehaviour
                 yield break;
             }
             UIFrame.MessageCenter.SendMessage(UICmd.Game, UIParam.ChangeSceneLoadingProcess, handle.PercentComplete * 100);
-            // One frame is yielded before checking IsDone, so progress is sent at least once.
+            // One frame is yielded before checking the load, so progress is sent at least once.
             yield return null;
-            if (handle.IsDone)
+            if (handle.Status == AsyncOperationStatus.Succeeded)
             {
                 OnSceneLoaded(handle, action);
                 yield break;
