@@ -101,6 +101,7 @@ public class GameRoot : MonoBehaviour
         var handle = Addressables.GetDownloadSizeAsync((IList<object>)keys);
         yield return handle;
         downSize = handle.Result;
+        Addressables.Release(handle);
         // Logged in whole MB, so anything under 1 MB shows as 0.
         Debug.Log("待下载资源: " + (downSize/1024/1024));
         if (downSize > 0)
@@ -122,17 +123,16 @@ public class GameRoot : MonoBehaviour
     }
 
     /// <summary>
-    /// The listener is registered before the XML load starts, so a load that finishes at once still
-    /// reaches LoadXmlFinish; ScenesManager is added right after and must exist before that handler
-    /// runs.
+    /// The listener is registered and ScenesManager added before the XML load starts, so a load that
+    /// finishes at once still reaches LoadXmlFinish, which needs ScenesManager.
     /// </summary>
     private void LoadOK()
     {
+        m_ScenesManager = this.gameObject.AddComponent<ScenesManager>();
+
         //先加载config配置
         EventDispatcher.AddEventListener(ResourceEvent.LoadXmlFinish, LoadXmlFinish);
         XmlDataManager.Instance.loadXmlConfigList();
-
-        m_ScenesManager = this.gameObject.AddComponent<ScenesManager>();
     }
 
     /// <summary>
