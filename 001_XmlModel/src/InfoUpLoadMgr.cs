@@ -96,6 +96,7 @@ public class InfoUpLoadMgr : MonoBehaviour
         // failure.
         request.timeout = 1;
         yield return request.SendWebRequest();
+        request.Dispose();
     }
 
     public void Add(string txt)
@@ -148,5 +149,6 @@ public class InfoUpLoadMgr : MonoBehaviour
         request.timeout = 1;
         yield return request.SendWebRequest();
         Debug.Log("request.downloadHandler.data: " + request.downloadHandler.text);
+        request.Dispose();
     }
 }
