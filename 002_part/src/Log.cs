@@ -238,7 +238,7 @@ public class PLog
         sb.Clear();
         sb.AppendFormat(fmt, arg);
         UnityEngine.Debug.Log(m_Trace + sb.ToString());
-        LogTxtManager.Instance.AddLog(m_Debug + sb.ToString());
+        LogTxtManager.Instance.AddLog(m_Trace + sb.ToString());
     }
 
     public static void Trace(GameObject obj, string fmt, params object[] arg)
@@ -247,6 +247,6 @@ public class PLog
         sb.AppendFormat("[obj:{0} hashID:{1}]", obj.name, obj.GetHashCode());
         sb.AppendFormat(fmt, arg);
         UnityEngine.Debug.Log(m_Trace + sb.ToString());
-        LogTxtManager.Instance.AddLog(m_Debug + sb.ToString());
+        LogTxtManager.Instance.AddLog(m_Trace + sb.ToString());
     }
 }
