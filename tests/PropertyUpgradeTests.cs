@@ -30,9 +30,16 @@ public class PropertyUpgradeTests
         Assert.Equal("150", UnityHelper.GetComponent<Text>(row, "CurValue").text);
         Assert.Equal("200", UnityHelper.GetComponent<Text>(row, "NextValue").text);
         Assert.Equal("2", UnityHelper.GetComponent<Text>(row, "Cost").text);
-        Object.DestroyImmediate(row);
-        Object.DestroyImmediate(list.gameObject);
         PlayerRecordManager.Instance.Init();
         Assert.Equal(2, PlayerRecordManager.Instance.GetCurrentRecord().GetPropery(PropertyType.BUILDING_DEF).Level);
+
+        // At the top configured level there is nothing left to buy.
+        record = PlayerRecordManager.Instance.GetCurrentRecord();
+        record.GetPropery(PropertyType.BUILDING_DEF).Level = 3;
+        MessageCenter.SendMessage(UIMsg.PropertyUpgrade.Cmd, UIMsg.PropertyUpgrade.Upgrade);
+        Assert.Equal(4, record.Xunzhang);
+        Assert.Equal(3, record.GetPropery(PropertyType.BUILDING_DEF).Level);
+        Object.DestroyImmediate(row);
+        Object.DestroyImmediate(list.gameObject);
     }
 }

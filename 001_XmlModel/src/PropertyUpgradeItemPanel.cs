@@ -127,15 +127,15 @@ public class PropertyUpgradeItemPanel : MonoBehaviour
         }
 
         PlayerRecord record = PlayerRecordManager.Instance.GetCurrentRecord();
-        // 9999 marks "no config found". If it is still 9999 after the lookups, no purchase is
-        // made.
+        // 9999 marks "no config found", or no next level to buy. If it is still 9999 after the
+        // lookups, no purchase is made.
         int cost = 9999;
 
         PlayerProperty property = record.GetPropery(m_PropertyType);
         if (property != null)
         {
             XmlModel.PropertyUpgradeConfig config = XmlDataManager.Instance.GetPropertyUpgradeConfig(property.Prop, property.Level);
-            if (config != null)
+            if (config != null && XmlDataManager.Instance.GetPropertyUpgradeConfig(property.Prop, property.Level + 1) != null)
             {
                 cost = config.Cost;
             }
