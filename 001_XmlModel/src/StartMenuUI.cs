@@ -88,7 +88,8 @@ public class StartMenuUI : BaseUIForm
     {
         // Each record claims the first button that is still 0 and then stops searching. With more
         // records than buttons, the extra records get no button. Buttons already claimed keep
-        // their ID, so repeated calls fill only slots that are still free.
+        // their ID and their records are skipped, so repeated calls fill free slots only with
+        // records not shown yet.
         Dictionary<int, PlayerRecord> records =
             PlayerRecordManager.Instance.PlayerRecords;
 
@@ -97,6 +98,10 @@ public class StartMenuUI : BaseUIForm
 
         foreach (var record in records)
         {
+            if (m_RecordBtn.Any(btn => btn.GetComponent<RecordBtn>().RecordID == record.Key))
+            {
+                continue;
+            }
             foreach (var btnObj in m_RecordBtn)
             {
                 RecordBtn recordBtn = btnObj.GetComponent<RecordBtn>();
