@@ -67,11 +67,8 @@ public class LevelPassUI : BaseUIForm
         base.Display();
         GameRoot.Instance.PauseGame(true, false);
         UpdateVideoBtn();
-        // The listener is added again on every Display.
-        ReceiveMessage(UICmd.Ad, UIParam.WatchVideo, (p) =>
-        {
-            OnWatchVideo((bool)p);
-        });
+        // The listener is added on every Display and removed again in Hiding.
+        ReceiveMessage(UICmd.Ad, UIParam.WatchVideo, OnWatchVideoMsg);
         m_XunZhangValue.text = "+0";
         foreach (var star in m_StarList)
             star.GrayStar();
@@ -82,13 +79,14 @@ public class LevelPassUI : BaseUIForm
         base.Hiding();
 
         GameRoot.Instance.PauseGame(false, false);
-        // This removal passes a new lambda, which does not match the one that was added.
-        MessageCenter.RemoveMsgListener(UICmd.Ad, UIParam.WatchVideo, (p) =>
-        {
-            OnWatchVideo((bool)p);
-        });
+        MessageCenter.RemoveMsgListener(UICmd.Ad, UIParam.WatchVideo, OnWatchVideoMsg);
        
         m_PassLevelTip.gameObject.SetActive(false);
+    }
+
+    private void OnWatchVideoMsg(object p)
+    {
+        OnWatchVideo((bool)p);
     }
 
     /// <summary>

@@ -93,9 +93,9 @@ public class LevelRecordUI : BaseUIForm
     void UpdateContext()
     {
         // 添加监听   视频播放完毕      返回制式: 是否完成全部观看。
-        ReceiveMessage(UICmd.Ad, UIParam.WatchVideo, p => OnWatchVideo((bool)p));
+        ReceiveMessage(UICmd.Ad, UIParam.WatchVideo, OnWatchVideoMsg);
         // 添加监听   视频首次加加载完成   返回视频是否加载
-        ReceiveMessage(UICmd.Ad, UIParam.LoadVideo, p => OnLoadVideo((bool)p));
+        ReceiveMessage(UICmd.Ad, UIParam.LoadVideo, OnLoadVideoMsg);
 
         UpdateVideoBtn();
         m_PlayerRecord = PlayerRecordManager.Instance.GetCurrentRecord();
@@ -133,8 +133,8 @@ public class LevelRecordUI : BaseUIForm
         base.Hiding();
 
         // 移除监听
-        MessageCenter.RemoveMsgListener(UICmd.Ad, UIParam.WatchVideo, p => OnWatchVideo((bool)p));
-        MessageCenter.RemoveMsgListener(UICmd.Ad, UIParam.LoadVideo, p => OnLoadVideo((bool)p));
+        MessageCenter.RemoveMsgListener(UICmd.Ad, UIParam.WatchVideo, OnWatchVideoMsg);
+        MessageCenter.RemoveMsgListener(UICmd.Ad, UIParam.LoadVideo, OnLoadVideoMsg);
     }
 
     //计算中心点算法：
@@ -167,6 +167,16 @@ public class LevelRecordUI : BaseUIForm
         Vector2 vv = new Vector2(dirx, diry);
         Vector2 aaa = m_ScrollRect.normalizedPosition - vv;
         return new Vector2(Mathf.Clamp01(aaa.x), Mathf.Clamp01(aaa.y));
+    }
+
+    void OnWatchVideoMsg(object p)
+    {
+        OnWatchVideo((bool)p);
+    }
+
+    void OnLoadVideoMsg(object p)
+    {
+        OnLoadVideo((bool)p);
     }
 
     /// <summary>
