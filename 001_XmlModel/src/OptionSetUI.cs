@@ -21,13 +21,13 @@ public class OptionSetUI : BaseUIForm
         m_EvnMusicVolum = UnityHelper.GetComponent<Slider>(gameObject, "EnvMusicVolum");
         m_GameMusicVolum = UnityHelper.GetComponent<Slider>(gameObject, "GameMusicVolum");
 
-        // Listeners are added before the initial values are set, so setting the values fires them
-        // once and writes the same values back.
-        m_EvnMusicVolum.onValueChanged.AddListener(OnEvnMusicVolumChange);
-        m_GameMusicVolum.onValueChanged.AddListener(OnGameMusicVolumChange);
-
+        // The initial values are set before the listeners are added, so opening the popup does not
+        // fire them and unmute the channels.
         m_EvnMusicVolum.value = BackgroundMusicPlayer.Instance.ambientVolume;
         m_GameMusicVolum.value = BackgroundMusicPlayer.Instance.musicVolume;
+
+        m_EvnMusicVolum.onValueChanged.AddListener(OnEvnMusicVolumChange);
+        m_GameMusicVolum.onValueChanged.AddListener(OnGameMusicVolumChange);
     }
 
     private void OnEvnMusicVolumChange(float value)
