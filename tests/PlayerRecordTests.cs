@@ -11,6 +11,8 @@ public class PlayerRecordTests
         PlayerRecordManager records = PlayerRecordManager.Instance;
         int other = records.CreateRecord();
         Assert.Equal(-1, records.CreateRecord());
+        Assert.Same(records.PlayerRecords[other], records.GetRecordByID(other));
+        Assert.Null(records.GetRecordByID(0));
         used.Xunzhang = 7;
 
         records.DelRecord(other);
@@ -48,5 +50,23 @@ public class PlayerRecordTests
         Assert.Equal(new[] { 2, 3 }, record.GetLevel(1).RewardStar);
         Assert.Equal(new[] { 1 }, record.GetLevel(2).RewardStar);
         Assert.Null(record.GetLevel(3));
+    }
+
+    [Fact]
+    public void BombsWithTheSameCureTimeSortAndLeaveASortedSet()
+    {
+        PlayerRecord record = TestGame.UseNewRecord();
+        for (int i = 0; i < 3; i++)
+        {
+            record.AddWebBomb();
+        }
+        foreach (Bomb bomb in record.BombList)
+        {
+            bomb.SunCureTime = 100;
+        }
+        var sorted = new System.Collections.Generic.SortedSet<Bomb>(record.BombList, new BombCompare());
+
+        Assert.True(sorted.Remove(record.BombList[0]));
+        Assert.Equal(3, sorted.Count);
     }
 }

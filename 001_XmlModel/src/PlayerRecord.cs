@@ -108,14 +108,17 @@ public class Bomb
 class BombCompare : IComparer<Bomb>
 {
     /// <summary>
-    /// Bombs are ordered by SunCureTime, oldest first. Equal times are broken by hash code so that
-    /// two different bombs never compare as 0; x compared with itself returns -1.
+    /// Bombs are ordered by SunCureTime, oldest first. Equal times are broken by hash code, higher
+    /// first, so two different bombs compare as 0 only when their hash codes are equal too; x
+    /// compared with itself returns 0.
     /// </summary>
     public int Compare(Bomb x, Bomb y)
     {
         if (x.SunCureTime == y.SunCureTime)
         {
-            if (x.GetHashCode() >= y.GetHashCode())
+            if (x.GetHashCode() == y.GetHashCode())
+                return 0;
+            if (x.GetHashCode() > y.GetHashCode())
                 return -1;
             else
                 return 1;
@@ -485,9 +488,8 @@ public class PlayerRecordManager
     /// </summary>
     public PlayerRecord GetRecordByID(int recordID)
     {
-        // Only IDs below maxRecordNum pass this check. An ID that passes but is missing from the
-        // dictionary throws KeyNotFoundException.
-        if (recordID >= maxRecordNum)
+        // IDs keep increasing past maxRecordNum, so the ID is looked up, not compared with it.
+        if (!m_PlayerRecords.ContainsKey(recordID))
         {
             return null;
         }
