@@ -77,10 +77,7 @@ public class BombUI :BaseUIForm
             }
         }
 
-        ReceiveMessage(UICmd.Ad, UIParam.WatchVideo, (p) =>
-        {
-            OnWatchVideo((bool)p);
-        });
+        ReceiveMessage(UICmd.Ad, UIParam.WatchVideo, OnWatchVideoMsg);
         ReceiveMessage(UIMsg.TowerList.Cmd, UIMsg.TowerList.HotBoxPop, OnHotBoxPop);
         ReceiveMessage(UIMsg.TowerList.Cmd, UIMsg.TowerList.HotBoxPush, OnHotBoxPush);
 
@@ -101,6 +98,7 @@ public class BombUI :BaseUIForm
 
         MessageCenter.RemoveMsgListener(UIMsg.TowerList.Cmd, UIMsg.TowerList.HotBoxPop, OnHotBoxPop);
         MessageCenter.RemoveMsgListener(UIMsg.TowerList.Cmd, UIMsg.TowerList.HotBoxPush, OnHotBoxPush);
+        MessageCenter.RemoveMsgListener(UICmd.Ad, UIParam.WatchVideo, OnWatchVideoMsg);
 
     }
 
@@ -120,6 +118,11 @@ public class BombUI :BaseUIForm
                 HoterBox.Instance.QuickHot();
             }
         }
+    }
+
+    private void OnWatchVideoMsg(object p)
+    {
+        OnWatchVideo((bool)p);
     }
 
     private void OnHotBoxPop(object p)
