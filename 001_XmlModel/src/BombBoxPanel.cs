@@ -143,8 +143,9 @@ public class BombBoxPanel : MonoBehaviour
     {
         EventTriggerListener.Get(m_BombBtn.gameObject).onDown = delegate (GameObject p)
         {
-            // Also guards m_FingerDown, which is only set by Init.
-            if (!m_Bomb.IsDry || !m_FingerDown)
+            // Also guards m_FingerDown, which is only set by Init, and m_BombMovePrefab, which
+            // arrives by async load in BombPanel.
+            if (!m_Bomb.IsDry || !m_FingerDown || !m_BombMovePrefab)
             {
                 return;
             }
@@ -159,8 +160,6 @@ public class BombBoxPanel : MonoBehaviour
             PLog.Debug("screenPos: {0},{1}, worldPos: {2},{3}", point.x, point.y, screenpos.x, screenpos.y);
             m_FingerDown.IgnoreStartedOverGui = false;
 
-            // m_BombMovePrefab arrives by async load in BombPanel; a press before it loads leaves
-            // it null.
             m_BombMove = GameObject.Instantiate(m_BombMovePrefab, screenpos, Quaternion.identity);
             m_BombMove.transform.localScale = Vector2.one * 2.6f;
         };
