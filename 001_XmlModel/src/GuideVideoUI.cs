@@ -32,7 +32,7 @@ public class GuideVideoUI : BaseUIForm
     private void OnToggleValueChange(bool isOn)
     {
         // Before UpdateData has set a video name, there is nothing to mark.
-        if (m_CurrentVideoName == "")
+        if (string.IsNullOrEmpty(m_CurrentVideoName))
             return;
         if (isOn)//将视频编辑设置已读
         {
