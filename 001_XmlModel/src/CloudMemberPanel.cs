@@ -57,7 +57,7 @@ public class CloudMemberPanel : MonoBehaviour {
 
     void OnDestroy() {
         m_CurrentCarryNum = 0;
-        m_HeadImages.Clear();
+        m_HeadImages?.Clear();
         m_HeadImages = null;
     }
 }
