@@ -35,6 +35,11 @@ public class MinMapUI : BaseUIForm
         Create();
     }
 
+    private void OnDestroy()
+    {
+        m_RenderTexture.Release();
+    }
+
     public void BindTexture()
     {
         m_Camera.targetTexture = m_RenderTexture;

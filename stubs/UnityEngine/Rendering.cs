@@ -137,6 +137,10 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth)
         {
         }
+
+        public void Release()
+        {
+        }
     }
 
     public sealed class Sprite : Object
