@@ -82,6 +82,8 @@ public class HoterBox:MonoBehaviour
         record.HotBoxShutTime = TimeUtil.GetTimeStamp();
         if(m_Bomb!=null)
             record.HotBoxLastObjHotTime = m_HotNeedTime - (TimeUtil.GetTimeStamp() - m_AddBombTime);
+        else// An empty box: the next bomb in needs the full drying time.
+            record.HotBoxLastObjHotTime = XmlDataManager.Instance.GetCommonValueConfig().BombSunCureTime;
     }
 
     public void Add(Bomb bomb)
