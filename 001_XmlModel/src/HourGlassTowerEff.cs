@@ -42,7 +42,7 @@ public class HourGlassTowerEff : MonoBehaviour
         EventDispatcher.AddEventListener<GameObject>(TowerEvent.TowerEffDestory, OnTowerDestory);
 
         // The panel arrives asynchronously, so m_CloudMemberPanel stays null until this completes;
-        // a soldier entering the trigger before then would hit a null panel.
+        // soldiers entering the trigger before then are carried without being shown on it.
         Addressables.LoadAssetAsync<GameObject>("CloudMemberPanel").Completed += (handle) =>
         {
             if (handle.Status == UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationStatus.Succeeded)
@@ -191,9 +191,14 @@ public class HourGlassTowerEff : MonoBehaviour
             {
                 m_SoldierBehaviourList.Add(sb);
                 // 获取到水滴士兵
-                m_CloudMemberPanel.AddMember();
+                // The panel is null until its load completes, or when it fails; the soldier is
+                // carried all the same, counted by the list instead.
+                if (m_CloudMemberPanel != null)
+                {
+                    m_CloudMemberPanel.AddMember();
+                }
                 // 设置士兵停靠的塔
-                sb.SetDispatch(m_Transform, m_CloudMemberPanel.CurrentCarryNum);
+                sb.SetDispatch(m_Transform, m_CloudMemberPanel != null ? m_CloudMemberPanel.CurrentCarryNum : m_SoldierBehaviourList.Count);
                
             }
            
