@@ -54,8 +54,9 @@ public class VFXPool : ObjectPool<VFXPool, VFXObject, Vector2>
                     {
                         GameObject go = new GameObject(p.name + "_Pool");
                         objPool = go.AddComponent<VFXPool>();
-                        objPool.Init(assetName, p);
+                        // Set before Init, which creates that many objects up front.
                         objPool.initialPoolCount = initialPoolCount;
+                        objPool.Init(assetName, p);
                         s_PoolInstances[assetName] = objPool;
                     }
                     action.Invoke(objPool);
@@ -92,7 +93,8 @@ public class VFXPool : ObjectPool<VFXPool, VFXObject, Vector2>
     {
         VFXObject fx = this.Pop();
         fx.expires = Time.time + time;
-        Vector3 oldScale = fx.transform.localScale;
+        // Flipped from the prefab's scale, since a reused object keeps the flip of its last use.
+        Vector3 oldScale = m_PoolObjectPrefab.transform.localScale;
         fx.m_Position = position;
         Vector3 newScale = new Vector3(flip ? -oldScale.x : oldScale.x, oldScale.y, oldScale.z);
         fx.transform.localScale = newScale;
@@ -121,12 +123,19 @@ public class VFXPool : ObjectPool<VFXPool, VFXObject, Vector2>
     public override void OnUnPauseGame()
     {
         base.OnUnPauseGame();
-        // Each expiry moves later by the paused time. For example, paused at 10s and resumed at
-        // 13s, an expiry at 12 becomes 15.
+        // Each expiry and each pending start moves later by the paused time. For example, paused
+        // at 10s and resumed at 13s, an expiry at 12 becomes 15.
         float tmp = Time.time - BaseObject.m_PauseTime;
         foreach (var itr in m_RunningFx)
         {
             itr.expires += tmp;
+        }
+        // The same shift for every item keeps the queue's order.
+        for (int i = 0; i < m_PendingFx.items.Count; ++i)
+        {
+            PendingVFX pfx = m_PendingFx.items[i];
+            pfx.startAt += tmp;
+            m_PendingFx.items[i] = pfx;
         }
 
         foreach (var itr in m_RunningFx)
