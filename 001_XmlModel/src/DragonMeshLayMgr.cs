@@ -9,12 +9,17 @@ public class RenderProxy
 {
     public Renderer renderer;
     public int orginOrder;
+    private bool m_IsOrderSet;
 
     public void SetOrder(int order)
     {
-        // Saves the current order each call, so calling SetOrder twice before ResetOrder loses the
-        // first saved value.
-        orginOrder = renderer.sortingOrder;
+        // Saves the current order only on the first call before ResetOrder, so a second SetOrder
+        // keeps the original value.
+        if (!m_IsOrderSet)
+        {
+            orginOrder = renderer.sortingOrder;
+            m_IsOrderSet = true;
+        }
         renderer.sortingOrder = order;
 
         PLog.Debug(" SetMeshSortOrder {0}", renderer.name);
@@ -23,6 +28,7 @@ public class RenderProxy
     public void ResetOrder()
     {
         renderer.sortingOrder = orginOrder;
+        m_IsOrderSet = false;
         PLog.Debug(" ResetOrder {0}", renderer.name);
     }
 }
