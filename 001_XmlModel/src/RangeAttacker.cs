@@ -79,9 +79,9 @@ public class RangeAttacker : MonoBehaviour
                 /// 计算伤害时有用：当目标死亡，石头落地时，再给伤害。
                 TimerHeap.AddTimer(800, 0, delegate ()
                 {
-                    // By release time the target may have died. An inactive or missing collider
-                    // means nothing is fired.
-                    if (targetData.TargetDamageableCollider == null || targetData.TargetDamageableCollider.isActiveAndEnabled == false)
+                    // By release time the catapult may be gone or the target may have died. A missing
+                    // shoot point, or an inactive or missing collider, means nothing is fired.
+                    if (m_ShotPos == null || targetData.TargetDamageableCollider == null || targetData.TargetDamageableCollider.isActiveAndEnabled == false)
                     {
                         return;
                     }
