@@ -67,13 +67,10 @@ using UnityEngine;
             if (index != -1) {
                 m_RoleList.RemoveAt(index);
             }
-            // Removal checks the component again, so a role whose EnemyBehaviour was removed after
-            // adding stays in the enemy list.
-            if (null != roleBehaviour.GetComponent<EnemyBehaviour>()) {
-                index = m_EnemyRoleList.IndexOf(roleBehaviour);
-                if (-1 != index) {
-                    m_EnemyRoleList.RemoveAt(index);
-                }
+            // Removed from the enemy list even when its EnemyBehaviour is already gone.
+            index = m_EnemyRoleList.IndexOf(roleBehaviour);
+            if (-1 != index) {
+                m_EnemyRoleList.RemoveAt(index);
             }
         }
 
