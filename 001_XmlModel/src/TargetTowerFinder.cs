@@ -52,8 +52,9 @@ public class TargetTowerFinder : MonoBehaviour
                     var v2 = (towerBase.transform.position - transform.position).normalized;
                     // The dot product of two unit vectors is the angle's cosine; for example, a
                     // dot of 0.5 gives 60 degrees and is accepted, while a dot of -0.5 gives 120
-                    // degrees and is skipped.
-                    var deg = Mathf.Acos(Vector3.Dot(v1, v2)) * Mathf.Rad2Deg;
+                    // degrees and is skipped. Rounding can push the dot just past 1, so it is
+                    // capped there.
+                    var deg = Mathf.Acos(Mathf.Min(Vector3.Dot(v1, v2), 1f)) * Mathf.Rad2Deg;
                     PLog.Debug(gameObject, "TargetTowerFinder: 夹角 {0}", deg);
                     if (deg < 90)
                     {
