@@ -361,7 +361,7 @@ public class TowerArcher : BaseObject
             m_Bow = m_Ancher.armature.GetBone("jian");
         }
        
-        Vector3 ancherLocalPosition = m_Ancher.transform.localPosition;
+        Vector3 ancherPosition = m_Ancher.transform.position;
         int offsetV = 0;
         
         if (m_Target.transform.position.x > m_Ancher.transform.position.x)
@@ -377,13 +377,13 @@ public class TowerArcher : BaseObject
 
         if (m_FaceDir > 0)
         {
-            m_AimRadian = Mathf.Atan2(-(m_Target.transform.position.y - ancherLocalPosition.y - offsetV), m_Target.transform.position.x - ancherLocalPosition.x);
+            m_AimRadian = Mathf.Atan2(-(m_Target.transform.position.y - ancherPosition.y - offsetV), m_Target.transform.position.x - ancherPosition.x);
         }
         else
         {
             // Facing left mirrors the angle around PI, then wraps it back into the range -PI to
             // PI.
-            m_AimRadian = Mathf.PI - Mathf.Atan2(-(m_Target.transform.position.y - ancherLocalPosition.y - offsetV), m_Target.transform.position.x - ancherLocalPosition.x);
+            m_AimRadian = Mathf.PI - Mathf.Atan2(-(m_Target.transform.position.y - ancherPosition.y - offsetV), m_Target.transform.position.x - ancherPosition.x);
             if(m_AimRadian > Mathf.PI)
             {
                 m_AimRadian -= Mathf.PI*2;
@@ -391,6 +391,7 @@ public class TowerArcher : BaseObject
             
         }
 
+        m_Body.offset.rotation = m_AimRadian;
         m_IsBend = true;
     }
 }
