@@ -137,6 +137,11 @@ public class TowerForBuildMove : MonoBehaviour
 
         // Restored here because the deselect path may have destroyed the ghost without setting it.
         m_FingerDown.IgnoreStartedOverGui = true;
+        // The outline material is this ghost's own copy, so it goes with the ghost.
+        if (m_OutLineMaterial != null)
+        {
+            Destroy(m_OutLineMaterial);
+        }
         m_OutLineMaterial = null;
 
         NotDrawTowerAttRange();
@@ -203,14 +208,18 @@ public class TowerForBuildMove : MonoBehaviour
             m_Seg = AdjustTowerBasePosition2();
             m_LineBegin.z = -5;
             m_LineEnd.z = -5;
-            // Outline turns green only when spacing is fine and the ghost is clear of poison gas.
-            if (!m_OverPoisonGas && m_IsTowerSpaceOk)
+            // Outline turns green only when spacing is fine and the ghost is clear of poison gas;
+            // there is none to colour until its material has loaded.
+            if (m_OutLineMaterial != null)
             {
-                m_OutLineMaterial.SetColor("_OutlineColor", Color.green);
-            }
-            else
-            {
-                m_OutLineMaterial.SetColor("_OutlineColor", Color.red);
+                if (!m_OverPoisonGas && m_IsTowerSpaceOk)
+                {
+                    m_OutLineMaterial.SetColor("_OutlineColor", Color.green);
+                }
+                else
+                {
+                    m_OutLineMaterial.SetColor("_OutlineColor", Color.red);
+                }
             }
 
         }
@@ -260,7 +269,11 @@ public class TowerForBuildMove : MonoBehaviour
         PLog.Debug("塔接触地面{0}", m_Ground);
         // A half-transparent ghost marks that it is over buildable ground.
         m_Renderer.color = new Color(m_OriginalColor.r, m_OriginalColor.g, m_OriginalColor.b, 0.5f);
-        m_Renderer.material = m_OutLineMaterial;
+        // Before the outline material has loaded the ghost keeps its own.
+        if (m_OutLineMaterial != null)
+        {
+            m_Renderer.material = m_OutLineMaterial;
+        }
         m_GroundCollider2D = m_Ground.GetComponent<EdgeCollider2D>();
 
     }
