@@ -23,6 +23,8 @@ public class EnemyAlert : BaseObject
 
 	private Vector3 m_Center;
 
+	private AsyncOperationHandle<Material> m_MaterialHandle;
+
 	public void Init()
 	{
 		// AddComponent returns null if one already exists, so the existing one is used.
@@ -35,7 +37,8 @@ public class EnemyAlert : BaseObject
 		m_LineRenderer.positionCount = 5;
 		m_LineRenderer.startWidth = 0.05f;
 		m_LineRenderer.endWidth = 0.05f;
-		Addressables.LoadAssetAsync<Material>("TowerAttRangeLine").Completed += delegate(AsyncOperationHandle<Material> handle)
+		m_MaterialHandle = Addressables.LoadAssetAsync<Material>("TowerAttRangeLine");
+		m_MaterialHandle.Completed += delegate(AsyncOperationHandle<Material> handle)
 		{
 			m_LineRenderer.material = handle.Result;
 		};
@@ -87,5 +90,7 @@ public class EnemyAlert : BaseObject
 	{
 		UnityEngine.Object.Destroy(m_LineRenderer);
 		m_LineRenderer = null;
+		// The material was only on the line renderer destroyed above.
+		Addressables.Release(m_MaterialHandle);
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UIFrame;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
 
 /// <summary>
 /// Draggable cloud effect: while held it gathers up to m_DispatchNum grounded, non-jumping soldiers
@@ -27,6 +28,7 @@ public class HourGlassTowerEff : MonoBehaviour
     TowerHourGlass m_TowerHourGlass;
     Transform m_Transform;
     float m_CDValue;
+    AsyncOperationHandle<GameObject> m_PanelHandle;
 
     void Awake()
     {
@@ -43,7 +45,8 @@ public class HourGlassTowerEff : MonoBehaviour
 
         // The panel arrives asynchronously, so m_CloudMemberPanel stays null until this completes;
         // soldiers entering the trigger before then are carried without being shown on it.
-        Addressables.LoadAssetAsync<GameObject>("CloudMemberPanel").Completed += (handle) =>
+        m_PanelHandle = Addressables.LoadAssetAsync<GameObject>("CloudMemberPanel");
+        m_PanelHandle.Completed += (handle) =>
         {
             if (handle.Status == UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationStatus.Succeeded)
             {
@@ -104,6 +107,8 @@ public class HourGlassTowerEff : MonoBehaviour
         this.m_CloudMemberPanel = null;
         this.m_Transform = null;
         this.m_TowerHourGlass = null;
+        // The panel built from it is a child of this effect and goes with it.
+        Addressables.Release(m_PanelHandle);
     }
 
     public void SetSelectable(LeanSelectable lean, TowerHourGlass towerHourGlass)

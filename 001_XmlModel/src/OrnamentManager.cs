@@ -15,18 +15,25 @@ public class OrnamentManager : MonoBehaviour
     public static OrnamentManager Instance { get { return m_Instance; } }
 
     private List<GameObject> m_PrefabList;//prefab集合
+    private AsyncOperationHandle<IList<GameObject>> m_Handle;
 
     public void Init()
     {
         m_Instance = this;
-        Addressables.LoadAssetsAsync<GameObject>("ornament", (Action<GameObject>)null).Completed += OnLoad;//异步加载资源
+        m_Handle = Addressables.LoadAssetsAsync<GameObject>("ornament", (Action<GameObject>)null);
+        m_Handle.Completed += OnLoad;//异步加载资源
     }
 
     public void OnDestroy()
     {
-        m_PrefabList.Clear();
+        // Null when the load has not completed or has failed.
+        if (m_PrefabList != null)
+        {
+            m_PrefabList.Clear();
+        }
         m_PrefabList = null;
         m_Instance = null;
+        Addressables.Release(m_Handle);
     }
 
     /// <summary>
