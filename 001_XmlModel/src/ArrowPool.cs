@@ -53,6 +53,14 @@ public class ArrowPool : ObjectPool<ArrowPool, ArrowObject, Vector2>
             var prefab = handle.Result;
             if (prefab != null)
             {
+                // Checked again because two requests for the same name can both start a load
+                // before either completes; the second reuses the first pool and drops its handle.
+                if (s_PoolInstances.TryGetValue(assetName, out objPool))
+                {
+                    Addressables.Release(handle);
+                    action(objPool);
+                    return;
+                }
                 var pool = new GameObject(prefab.name + "_Pool");
                 objPool = pool.AddComponent<ArrowPool>();
                 // Must be set before Init, which creates that many objects up front.

@@ -94,15 +94,18 @@ public class EntryPool : ObjectPool<EntryPool, EntryObject, Vector2>
             return;
         }
 
-        // Requests made before the first load completes each build their own pool, and the last to
-        // finish stays in the dictionary.
+        // Checked again on completion, because requests made before the first load completes each
+        // start a load, and the later ones must reuse the first pool.
         Addressables.LoadAssetAsync<GameObject>(assetName).Completed += handle => {
             var assetObject = handle.Result;
-            var obj = new GameObject(assetObject.name + "_Pool");
-            objPool = obj.AddComponent<EntryPool>();
-            objPool.initialPoolCount = initialPoolCount;
-            objPool.Init(assetName, assetObject);
-            s_PoolInstances[assetName] = objPool;
+            if (!s_PoolInstances.TryGetValue(assetName, out objPool))
+            {
+                var obj = new GameObject(assetObject.name + "_Pool");
+                objPool = obj.AddComponent<EntryPool>();
+                objPool.initialPoolCount = initialPoolCount;
+                objPool.Init(assetName, assetObject);
+                s_PoolInstances[assetName] = objPool;
+            }
             action(objPool);
         };
     }
