@@ -45,7 +45,7 @@ public class HeadObj : BaseObject
     /// </summary>
     private void SetHealth(float healtPercent)
     {
-        m_LastHpChangeTimer = Time.realtimeSinceStartup;
+        m_LastHpChangeTimer = Time.time;
         if (healtPercent == 1.0f)
         {
             m_HpBarParent.gameObject.SetActive(false);
@@ -69,8 +69,9 @@ public class HeadObj : BaseObject
             return;
         }
 
-        // Measured in real time, the bar hides once five seconds pass after the last change.
-        if (m_HpBarParent.gameObject.activeSelf && m_LastHpChangeTimer + 5.0f < Time.realtimeSinceStartup)
+        // Measured in game time, as the pause shift is, the bar hides once five seconds pass after
+        // the last change.
+        if (m_HpBarParent.gameObject.activeSelf && m_LastHpChangeTimer + 5.0f < Time.time)
         {
             m_HpBarParent.gameObject.SetActive(false);
         }
@@ -82,6 +83,6 @@ public class HeadObj : BaseObject
     public void ShowHpBar()
     {
         m_HpBarParent.gameObject.SetActive(true);
-        m_LastHpChangeTimer = Time.realtimeSinceStartup;
+        m_LastHpChangeTimer = Time.time;
     }
 }
