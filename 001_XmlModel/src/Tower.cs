@@ -51,6 +51,7 @@ public class Tower : BaseObject
     public float AttRadius => m_AttRadius;
     private Collider2D[] m_Collider2Ds;
     private int m_FrameCheckCount;
+    private uint m_HideRangeTimerID;
 
     private float m_TowerWidth;
     private float m_TowerHeight;
@@ -233,6 +234,8 @@ public class Tower : BaseObject
     /// </summary>
     public void OnSelected()
     {
+        // A hide still pending from the last deselect would hide the circles drawn here.
+        TimerHeap.DelTimer(m_HideRangeTimerID);
         m_TowerBase.DrawAllTowerAttRange();
         m_TowerBase.ShowHpBar();
         Vector3 pos = m_TowerBase.transform.position;
@@ -248,7 +251,7 @@ public class Tower : BaseObject
     /// </summary>
     public void OnUnSelected()
     {
-        TimerHeap.AddTimer(2000, 0, () => {
+        m_HideRangeTimerID = TimerHeap.AddTimer(2000, 0, () => {
             if (m_TowerBase != null)
             {
                 m_TowerBase.HideAllTowerAttRange();
