@@ -101,9 +101,10 @@ namespace UIFrame
                     m_UIMaskNode.gameObject.SetActive(true);
                     break;
 
-                // Only the colour changes; the mask's active state is left as it was.
+                // Clicks pass through, so a mask left up by an earlier pop-up is taken down.
                 case UIFormLucenyType.Pentrate:
                     m_UIMaskNode.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0);
+                    m_UIMaskNode.gameObject.SetActive(false);
                     break;
             }
         }
