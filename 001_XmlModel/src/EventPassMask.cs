@@ -18,12 +18,13 @@ public class EventPassMask : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // Submit is sent before click, so buttons below react to either handler.
-        PassEvent<ISubmitHandler>(eventData, ExecuteEvents.submitHandler);
-        PassEvent<IPointerClickHandler>(eventData, ExecuteEvents.pointerClickHandler);
+        // A button handles both click and submit, so submit is sent only when no click handler
+        // below took the click.
+        if (!PassEvent<IPointerClickHandler>(eventData, ExecuteEvents.pointerClickHandler))
+            PassEvent<ISubmitHandler>(eventData, ExecuteEvents.submitHandler);
     }
 
-    public void PassEvent<T>(PointerEventData data, ExecuteEvents.EventFunction<T> function)
+    public bool PassEvent<T>(PointerEventData data, ExecuteEvents.EventFunction<T> function)
         where T : IEventSystemHandler
     {
         List<RaycastResult> results = new List<RaycastResult>();
@@ -32,16 +33,17 @@ public class EventPassMask : MonoBehaviour, IPointerClickHandler, IPointerDownHa
         GameObject current = data.pointerCurrentRaycast.gameObject;
 
         // Results come back sorted front to back. The first hit that is not the current target is
-        // the one below the mask.
+        // the one below the mask; the event goes to it or, like a direct click, bubbles up to the
+        // nearest parent that handles it. True if one did.
         for (int i = 0; i < results.Count; i++)
         {
             if (current != results[i].gameObject)
             {
                 PLog.Debug(" PassEvent {0}", results[i].gameObject.name);
-                ExecuteEvents.Execute(results[i].gameObject, data, function);
-                //RaycastAll后ugui会自己排序，如果你只想响应透下去的第一个ui事件，这里直接break就行。
-                break;
+                //RaycastAll后ugui会自己排序，如果你只想响应透下去的第一个ui事件，这里直接return就行。
+                return ExecuteEvents.ExecuteHierarchy(results[i].gameObject, data, function) != null;
             }
         }
+        return false;
     }
 }

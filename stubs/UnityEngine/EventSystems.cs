@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems (Unity is not available here): no input and no raycasters; event data
-// holders, the handler interfaces the game uses, EventTrigger's virtual callbacks, ExecuteEvents.Execute calling handlers.
+// holders, the handler interfaces the game uses, EventTrigger's virtual callbacks, ExecuteEvents.Execute and ExecuteHierarchy calling handlers.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -108,6 +108,16 @@ namespace UnityEngine.EventSystems
                 handled = true;
             }
             return handled;
+        }
+
+        /// <summary>Execute on the target or, failing that, on its nearest parent with a handler of type T; that object, or null.</summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
+            {
+                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
+            }
+            return null;
         }
     }
 }
