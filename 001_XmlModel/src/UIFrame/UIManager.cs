@@ -37,9 +37,8 @@ namespace UIFrame
         private Camera m_UICamera;//UI摄像机
         
         /// <summary>
-        /// Handoff slot between loading and showing. It is set when a form is found or
-        /// instantiated, polled by the show coroutines, and reset to null after each show. It holds
-        /// one form at a time.
+        /// Handoff slot between loading and showing. Each show fills it with its own form, by name
+        /// from the cache, just before it shows it, and resets it to null after.
         /// </summary>
         private BaseUIForm _BaseUIForm;
 
@@ -120,8 +119,10 @@ namespace UIFrame
             {
                 GameObject go = ResourcesMgr.GetInstance().LoadResource<GameObject>("Prefabs/LoadingUI", false);
                 if (go != null) {
-                    // Fills _BaseUIForm, which PutUIFormToConatiner reads next.
-                    LoadUIResourceCompelete(uiFormName, go);
+                    // Fills _BaseUIForm, which PutUIFormToConatiner reads next; a second show
+                    // reuses the cached copy.
+                    if (!m_DicAllUIForms.TryGetValue(uiFormName, out _BaseUIForm))
+                        LoadUIResourceCompelete(uiFormName, go);
                     //显示
                     PutUIFormToConatiner(uiFormName, IsRedirection, cb);
                 }
@@ -155,14 +156,13 @@ namespace UIFrame
             }
             
             //加载窗体
-            LoadUIFormToAllCache(uiFormName);
+            Coroutine load = LoadUIFormToAllCache(uiFormName);
             //等待，防止协同异步
-            while (_BaseUIForm == null)
-            {
-                // Polled each frame until the cache lookup or the Addressables load fills
-                // _BaseUIForm. A failed load never fills it, so the loop keeps polling.
-                yield return null;
-            }
+            if (load != null)
+                yield return load;
+            // Each request takes its own form by name; a failed load caches none, and nothing is shown.
+            if (!m_DicAllUIForms.TryGetValue(uiFormName, out _BaseUIForm))
+                yield break;
 
             PutUIFormToConatiner(uiFormName, isDirect, cb);
         }
@@ -187,11 +187,12 @@ namespace UIFrame
             //直接跳转至需要跳转到的ui就可以，因为没有执行退出，所以只用添加ui就可以了
             if (isDirect)
             {
-                // Redirection ignores the show mode. It drops the stack and takes the HideOther
-                // path, so even a ReverseChange form lands in m_DicCurrentShowUIForms.
-                ClearStack();
+                // Redirection ignores the show mode. It takes the HideOther path, which hides the
+                // stack top, then drops the stack, so even a ReverseChange form lands in
+                // m_DicCurrentShowUIForms.
                 //执行ui逻辑(将可能需要隐藏的窗体隐藏, 只有该ui为堆栈ui的顶层ui时才需要将下面的ui暂时隐藏)
                 EnterUIFormAndHideOther(uiFormName);
+                ClearStack();
             }
             else
             {
@@ -227,8 +228,7 @@ namespace UIFrame
         }
 
         /// <summary>
-        /// Unlike the other overload, IsClearStack here replaces the show-mode step instead of
-        /// preceding it, and no callback or LoadUIFinish event follows.
+        /// Unlike the other overload, no callback or LoadUIFinish event follows.
         /// </summary>
         IEnumerator ShowUIFormLoad(string uiFormName, Vector2 position)
         {
@@ -245,12 +245,12 @@ namespace UIFrame
 
             BaseUIForm uiForm = null;
             //加载窗体
-            LoadUIFormToAllCache(uiFormName);
+            Coroutine load = LoadUIFormToAllCache(uiFormName);
             //等待，防止协同异步
-            while (_BaseUIForm == null)
-            {
-                yield return null;
-            }
+            if (load != null)
+                yield return load;
+            if (!m_DicAllUIForms.TryGetValue(uiFormName, out _BaseUIForm))
+                yield break;
 
             // Copied to a local before the slot is reset, since positioning happens after the
             // reset.
@@ -261,24 +261,21 @@ namespace UIFrame
             {
                 ClearStack();
             }
-            else
+            switch (uiForm.CurrentUIType.UIForms_ShowMode)
             {
-                switch (uiForm.CurrentUIType.UIForms_ShowMode)
-                {
-                    //普通窗体
-                    case UIFormShowMode.Normal:
-                        LoadUIFormToCurrentCache(uiFormName);
-                        break;
-                    //反向切换窗体,属于栈窗体
-                    case UIFormShowMode.ReverseChange:
-                        PushUIFormToStack(uiFormName);
-                        break;
-                    //隐藏其他窗体，单选窗口
-                    case UIFormShowMode.HideOther:
-                        //执行ui逻辑(将可能需要隐藏的窗体隐藏, 只有该ui为堆栈ui的顶层ui时才需要将下面的ui暂时隐藏)
-                        EnterUIFormAndHideOther(uiFormName);
-                        break;
-                }
+                //普通窗体
+                case UIFormShowMode.Normal:
+                    LoadUIFormToCurrentCache(uiFormName);
+                    break;
+                //反向切换窗体,属于栈窗体
+                case UIFormShowMode.ReverseChange:
+                    PushUIFormToStack(uiFormName);
+                    break;
+                //隐藏其他窗体，单选窗口
+                case UIFormShowMode.HideOther:
+                    //执行ui逻辑(将可能需要隐藏的窗体隐藏, 只有该ui为堆栈ui的顶层ui时才需要将下面的ui暂时隐藏)
+                    EnterUIFormAndHideOther(uiFormName);
+                    break;
             }
 
             _BaseUIForm = null;
@@ -316,7 +313,8 @@ namespace UIFrame
                 return;
 
             // Closing follows the form's own mode. A ReverseChange form pops whatever is on top of
-            // the stack, not necessarily the named form.
+            // the stack, not necessarily the named form; one shown by redirection is in the shown
+            // set instead, and closes the way it was entered.
             switch (baseUiForm.CurrentUIType.UIForms_ShowMode)
             {
                 //普通窗体
@@ -325,7 +323,10 @@ namespace UIFrame
                     break;
                 //反向切换窗体,属于栈窗体
                 case UIFormShowMode.ReverseChange:
-                    PopUIForm();
+                    if (m_DicCurrentShowUIForms.ContainsKey(uiFormName))
+                        ExitUIFormAndShowOther(uiFormName);
+                    else
+                        PopUIForm();
                     break;
                 //隐藏其他窗体，单选窗口
                 case UIFormShowMode.HideOther:
@@ -427,18 +428,18 @@ namespace UIFrame
         /// 把UI窗体加载到UIManager所有UI窗体集合中
         /// </summary>
         /// <param name="uiFormName">UI窗体名称</param>
-        void LoadUIFormToAllCache(string uiFormName)
+        Coroutine LoadUIFormToAllCache(string uiFormName)
         {
-            // A cached form is served at once; otherwise an Addressables load starts and fills
-            // _BaseUIForm later.
+            // A cached form is served at once; otherwise an Addressables load starts, and the
+            // returned coroutine ends when it has cached the form or failed.
             BaseUIForm baseUiForm = null;
             m_DicAllUIForms.TryGetValue(uiFormName, out baseUiForm);
             if (baseUiForm == null)
             {
-                StartCoroutine(LoadUIForm(uiFormName));
-                return;
+                return StartCoroutine(LoadUIForm(uiFormName));
             }
             _BaseUIForm = baseUiForm;
+            return null;
         }
 
         IEnumerator LoadUIForm(string uiFormName)
@@ -447,7 +448,7 @@ namespace UIFrame
             AsyncOperationHandle<GameObject> handle = Addressables.LoadAssetAsync<GameObject>(uiFormName);
             do
             {
-                // A failure ends the coroutine without setting _BaseUIForm.
+                // A failure ends the coroutine without caching a form.
                 if (handle.Status == AsyncOperationStatus.Failed)
                 {
                     yield break;
@@ -458,9 +459,10 @@ namespace UIFrame
             {
                 yield break;
             }
-            // Cached under the prefab's object name, but looked up by uiFormName. The two must
-            // match, or every show starts a new load and the form is never found.
-            LoadUIResourceCompelete(handle.Result.gameObject.name, handle.Result);
+            // Cached under uiFormName, as every lookup uses it; a load that finishes after another
+            // one for the same name has cached it adds no second copy.
+            if (!m_DicAllUIForms.ContainsKey(uiFormName))
+                LoadUIResourceCompelete(uiFormName, handle.Result);
         }
 
         /// <summary>
