@@ -18,12 +18,12 @@ public class Ground : MonoBehaviour
 
 
     /// <summary>
-    /// Returns null before Init; with several bands one is chosen at random each call. An empty
-    /// array makes Random.Range(0, 0) return 0 and the indexing throws.
+    /// Returns null before Init or when the ground has no bands; with several bands one is chosen
+    /// at random each call.
     /// </summary>
     public RubberBand GetRubber()
     {
-        if (m_RubberBands != null)
+        if (m_RubberBands != null && m_RubberBands.Length > 0)
         {
             if (m_RubberBands.Length == 1)
             {

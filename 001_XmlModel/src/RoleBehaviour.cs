@@ -260,9 +260,11 @@ public class RoleBehaviour : BaseObject
             return;
         }
         m_CurrentGround = GroundManager.Instance.GetGround( this.CurrentGroundObj );
-        // Assumes every ground returned has a rubber band; the position is read right after.
+        // A ground without rubber bands leaves m_CurrentRubberBand null, which MoveToRubber handles.
         m_CurrentRubberBand = this.m_CurrentGround.GetRubber();
-        PLog.Debug(this.gameObject, "设置当前 RubberBand: x={0},y={1}", this.m_CurrentRubberBand.transform.position.x, this.m_CurrentRubberBand.transform.position.y);
+        if (m_CurrentRubberBand) {
+            PLog.Debug(this.gameObject, "设置当前 RubberBand: x={0},y={1}", this.m_CurrentRubberBand.transform.position.x, this.m_CurrentRubberBand.transform.position.y);
+        }
     }
 
     public void MoveToRubber()
