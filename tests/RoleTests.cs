@@ -25,4 +25,29 @@ public class RoleTests
             TestGame.LeaveLevel();
         }
     }
+
+    [Fact]
+    public void ARefusedBuildLeavesTheTowerBaseUnpaidAndUnsold()
+    {
+        TestGame.EnterLevel1(false);
+        try
+        {
+            var baseObj = new GameObject("TowerBase");
+            baseObj.AddComponent<Damageable>();
+            new GameObject("Front").AddComponent<SpriteRenderer>().transform.SetParent(baseObj.transform);
+            var towerBase = baseObj.AddComponent<TowerBase>();
+            towerBase.Init();
+            TowerManager.Instance.AddTower(towerBase);
+            SceneRoot.Instance.BattleData.Gold = 10;
+
+            towerBase.ShowTower(TowerType.TOWER_ARROW);
+            towerBase.Sell();
+
+            Assert.Equal("0 10", towerBase.TowerID + " " + SceneRoot.Instance.BattleData.Gold);
+        }
+        finally
+        {
+            TestGame.LeaveLevel();
+        }
+    }
 }

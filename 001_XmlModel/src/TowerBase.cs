@@ -299,16 +299,17 @@ public class TowerBase : MonoBehaviour
     /// <param name="index"></param>
     public void ShowTower(TowerType index)
     {
-        // ID and type are stored before payment, so they change even when the build is refused for
-        // lack of gold.
-        m_TowerID = GetTowerIDByType(index);
-        m_TowerType = index;
-        XmlModel.TowerDataConfig towerDataConfig = XmlModel.XmlDataManager.Instance.GetTowerDataConfig(m_TowerID);
+        // ID and type are stored only after payment, so a build refused for lack of gold changes
+        // neither.
+        int towerID = GetTowerIDByType(index);
+        XmlModel.TowerDataConfig towerDataConfig = XmlModel.XmlDataManager.Instance.GetTowerDataConfig(towerID);
         // 花费
         if (!BuilidTowerRemoveGold(towerDataConfig.Cost))
         {
             return;
         }
+        m_TowerID = towerID;
+        m_TowerType = index;
 
 
         Addressables.LoadAssetAsync<GameObject>(towerDataConfig.Resource).Completed += handle =>
