@@ -33,18 +33,16 @@ public class MonsterRoot : MonoBehaviour
         Damager attack = gameObject.GetComponent<Damager>();
         Damageable damageable = null;
         // If a damage collider slot is configured, Damageable sits on that slot's display object;
-        // otherwise it sits on the root.
+        // otherwise, or when the armature has no such slot, it sits on the root.
         if (charConfig.DamageableCollider != null)
         {
             var slot = m_Armature.armature.GetSlot(charConfig.DamageableCollider);
             if (slot != null)
             {
-                // If the slot name is not found, damageable stays null and damageable.Init below
-                // throws.
                 damageable = (slot.display as GameObject).AddComponent<Damageable>();
             }
         }
-        else
+        if (damageable == null)
         {
             damageable = gameObject.AddComponent<Damageable>();
         }
