@@ -161,9 +161,9 @@ public class RoleBehaviour : BaseObject
         m_RoleAliveState = RoleAliveState.ALIVE;
         m_CharacterController2D = GetComponent<CharacterController2D>();
         m_AniController = new DragonAniController(this.m_Armature);
-        // Computed from the default field value, which LoadRoleConfig-style config only overrides
-        // at line 196, so this forward vector reflects the default orientation.
-        m_SpriteForward = m_SpriteOriginallyFacesLeft ? Vector2.left : Vector2.right;
+        // Computed from the config's original facing, which is copied into m_SpriteOriginallyFacesLeft
+        // only further below.
+        m_SpriteForward = charConfig.OriginallyFacesLeft ? Vector2.left : Vector2.right;
         if (m_Armature.armature.flipX) {
             m_SpriteForward = -m_SpriteForward;
         }
@@ -374,14 +374,14 @@ public class RoleBehaviour : BaseObject
         if ( facing == -1 ) {
             // 朝向左边
             this.m_Armature.armature.flipX = !this.m_SpriteOriginallyFacesLeft;
-            this.m_SpriteForward = this.m_SpriteOriginallyFacesLeft ? Vector2.right : Vector2.left;
+            this.m_SpriteForward = Vector2.left;
             return;
         }
 
         if ( facing == 1 ) {
             // 朝向右边
             this.m_Armature.armature.flipX = this.m_SpriteOriginallyFacesLeft;
-            this.m_SpriteForward = this.m_SpriteOriginallyFacesLeft ? Vector2.left : Vector2.right;
+            this.m_SpriteForward = Vector2.right;
             return;
         }
     }
@@ -657,6 +657,9 @@ public class RoleBehaviour : BaseObject
                 {
                     closest = enemy;
                     closestDistanceSqr = (enemy.transform.position - this.transform.position).sqrMagnitude;
+                    if ( enemy.CurrentGroundObj == towerGround ) {
+                        closestTowerGroundTarget = enemy;
+                    }
                 }
                 else
                 {
@@ -666,9 +669,9 @@ public class RoleBehaviour : BaseObject
                         closest = enemy;
                         closestDistanceSqr = offset.sqrMagnitude;
 
-                        // Only an enemy that becomes the new closest can be marked as on the tower
-                        // ground, so a tower-ground enemy seen before a closer one is still
-                        // preferred over it, but one found later and farther is not.
+                        // Only an enemy that becomes the new closest, the first living one included,
+                        // can be marked as on the tower ground, so a tower-ground enemy seen before a
+                        // closer one is still preferred over it, but one found later and farther is not.
                         if ( enemy.CurrentGroundObj == towerGround ) {
                             // 优先塔地面目标
                             closestTowerGroundTarget = enemy;
