@@ -2,6 +2,7 @@ using DG.Tweening;
 using DragonBones;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
 using XmlModel;
 
 public class MonsterRoot : MonoBehaviour
@@ -13,6 +14,8 @@ public class MonsterRoot : MonoBehaviour
 
     private UnityArmatureComponent m_Armature;
     public Slot m_HeadSlot;
+
+    private AsyncOperationHandle<GameObject> m_HeadObjHandle;
 
     public void Init(int charID)
     {
@@ -73,7 +76,8 @@ public class MonsterRoot : MonoBehaviour
         GameObject headObj = m_HeadSlot.display as GameObject;
         m_MeshRenderer = headObj.GetComponent<MeshRenderer>();
 
-        Addressables.LoadAssetAsync<GameObject>("HeadObj").Completed += (handle) =>
+        m_HeadObjHandle = Addressables.LoadAssetAsync<GameObject>("HeadObj");
+        m_HeadObjHandle.Completed += (handle) =>
         {
             GameObject pfb = handle.Result;
             if (pfb != null)
@@ -102,5 +106,9 @@ public class MonsterRoot : MonoBehaviour
     private void OnDestroy()
     {
         PLog.Debug("MonsterRoot OnDestroy");
+        if (m_HeadObjHandle.IsValid())
+        {
+            Addressables.Release(m_HeadObjHandle);
+        }
     }
 }

@@ -142,6 +142,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool IsDone { get { return m_Op != null && m_Op.IsDone; } }
         public float PercentComplete { get { return IsDone ? 1f : 0f; } }
         public string DebugName { get { return m_Op != null ? m_Op.DebugName : null; } }
+        public bool IsValid() { return m_Op != null; }
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {
