@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UIFrame;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
 
 /// <summary>
 /// 塔基
@@ -88,6 +89,9 @@ public class TowerBase : MonoBehaviour
 
     private Material m_OutLineMaterial, m_OldMaterail;
 
+    private AsyncOperationHandle<Material> m_OutLineMaterialHandle;
+    private AsyncOperationHandle<GameObject> m_HeadObjHandle;
+
     public void Init()
     {
         m_TowerID = 0;
@@ -120,7 +124,8 @@ public class TowerBase : MonoBehaviour
 
         // The outline material arrives asynchronously, so SetOutLineShine called before completion
         // finds m_OutLineMaterial still null.
-        Addressables.LoadAssetAsync<Material>(ProjectDefine.SPRITE_MATERIAL_OUTLINE_SHINE).Completed += handle =>
+        m_OutLineMaterialHandle = Addressables.LoadAssetAsync<Material>(ProjectDefine.SPRITE_MATERIAL_OUTLINE_SHINE);
+        m_OutLineMaterialHandle.Completed += handle =>
          {
              // Instantiated so that setting shine and colour does not alter the shared loaded
              // asset.
@@ -132,7 +137,8 @@ public class TowerBase : MonoBehaviour
 
         // The head object is loaded asynchronously; until it arrives m_HeadObj is null and
         // ShowHpBar would throw.
-        Addressables.LoadAssetAsync<GameObject>("HeadObj").Completed += handle =>
+        m_HeadObjHandle = Addressables.LoadAssetAsync<GameObject>("HeadObj");
+        m_HeadObjHandle.Completed += handle =>
         {
             GameObject asset = handle.Result;
             if (asset)
@@ -169,7 +175,10 @@ public class TowerBase : MonoBehaviour
         m_TowerTargetListHelper = null;
         m_SoldierList = null;
 
+        Destroy(m_OutLineMaterial);
         m_OutLineMaterial = null;
+        Addressables.Release(m_OutLineMaterialHandle);
+        Addressables.Release(m_HeadObjHandle);
 
         m_SmokeEffectPool = null;
 
