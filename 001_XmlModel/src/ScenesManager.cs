@@ -13,6 +13,8 @@ public class ScenesManager : MonoBehaviour
 
     private int m_CurrentSceneIndex;
 
+    private AsyncOperationHandle<AudioClip> m_MusicHandle;
+
     public void Init() 
     {
         m_SceneConfigList = new List<int>();
@@ -174,6 +176,10 @@ public class ScenesManager : MonoBehaviour
             if (handle.Status == AsyncOperationStatus.Succeeded)
             {
                 BackgroundMusicPlayer.Instance.ChangeMusic(handle.Result);
+                // The clip it replaces is no longer played, so its load is released.
+                if (m_MusicHandle.IsValid())
+                    Addressables.Release(m_MusicHandle);
+                m_MusicHandle = handle;
                 BackgroundMusicPlayer.Instance.Unmute();
                 BackgroundMusicPlayer.Instance.Play();
             }

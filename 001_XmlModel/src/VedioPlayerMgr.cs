@@ -12,6 +12,7 @@ public class VedioPlayerMgr : MonoBehaviour
     private VideoPlayer m_VideoPlayer;
     public RawImage m_RawImage;
     private bool m_IsPlay;
+    private AsyncOperationHandle<VideoClip> m_ClipHandle;
 
     public void Init()
     {
@@ -57,6 +58,10 @@ public class VedioPlayerMgr : MonoBehaviour
         {
             Debug.Log("引导视频下载完成   " + handle.DebugName);
             m_VideoPlayer.clip = handle.Result;
+            // The clip it replaces is no longer played, so its load is released.
+            if (m_ClipHandle.IsValid())
+                Addressables.Release(m_ClipHandle);
+            m_ClipHandle = handle;
             BeginPlay();
         }
         else
