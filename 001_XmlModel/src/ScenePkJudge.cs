@@ -68,7 +68,7 @@ public class ScenePkJudge : MonoBehaviour, IDestinationJudge
         if (timer >= 2)
         {
             timer = 0;
-            if (SceneRoleManager.Instance.GetEnemyList().Count == 0 && SceneRoot.Instance.AllWaveMonsterHasStart())
+            if (m_IsPlaying && SceneRoleManager.Instance.GetEnemyList().Count == 0 && SceneRoot.Instance.AllWaveMonsterHasStart())
             {
                 Pass();
             }
