@@ -186,6 +186,7 @@ public class EnemySpawner : ObjectPool<EnemySpawner, Enemy, Vector2>
                     if (this != null)
                     {
                         EnemyBehaviour enemyBehaviour = Pop(transform.position).m_EnemyBehaviour;
+                        enemyBehaviour.Enemy.m_RoleBehaviour.ID = roleDataConfig.ID;
                         enemyBehaviour.LoadRoleConfig();
 
                         if (p)
