@@ -35,4 +35,29 @@ public class BattleFindTests
             TestGame.LeaveLevel();
         }
     }
+
+    [Fact]
+    public void MonstersAreEnhancedFromTheConfiguredWave()
+    {
+        TestGame.EnterLevel1(true);
+        LevelDataConfig pass = XmlDataManager.Instance.GetLevelDataConfig(1);
+        pass.MonsterEnhanceWave = 2;
+        pass.MonsterEnhanceRoleIDAdd = 1;
+        try
+        {
+            SceneRoot.Instance.WaveMonstersImmediately();
+            TestGame.Frames(0.5f);
+            SceneRoot.Instance.WaveMonstersImmediately();
+            TestGame.Frames(0.5f);
+
+            Assert.Equal(new[] { 1401, 1402 }, SceneRoleManager.Instance.GetEnemyList().ConvertAll(role => role.ID));
+            Assert.Equal(90, SceneRoleManager.Instance.GetEnemyList()[1].GetComponent<Damageable>().CurrentHealth);
+        }
+        finally
+        {
+            pass.MonsterEnhanceWave = 0;
+            pass.MonsterEnhanceRoleIDAdd = 0;
+            TestGame.LeaveLevel();
+        }
+    }
 }

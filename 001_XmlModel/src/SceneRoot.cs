@@ -438,8 +438,8 @@ public class SceneRoot :MonoBehaviour
                     RoleDataConfig rdc = null;
                     int roleID = spawner.RoleID;
                     // WaveCounter is read when the timer fires, after the increment below, so
-                    // WaveCounter+1 here is one more than the wave being sent.
-                    if (m_LevelDataConfig.MonsterEnhanceWave != 0 && m_BattleData.WaveCounter + 1 >= m_LevelDataConfig.MonsterEnhanceWave)
+                    // it is already the number of the wave being sent.
+                    if (m_LevelDataConfig.MonsterEnhanceWave != 0 && m_BattleData.WaveCounter >= m_LevelDataConfig.MonsterEnhanceWave)
                     {
                         roleID += m_LevelDataConfig.MonsterEnhanceRoleIDAdd;
                     }
