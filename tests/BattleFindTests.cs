@@ -60,4 +60,52 @@ public class BattleFindTests
             TestGame.LeaveLevel();
         }
     }
+
+    [Fact]
+    public void AReusedArrowKeepsNoReturnTimerNorTargetOfItsLastFlight()
+    {
+        TestGame.EnterLevel1(true);
+        SceneRoot.Instance.WaveMonstersImmediately();
+        GameObject prefab = new GameObject("TestArrow");
+        prefab.AddComponent<SpriteRenderer>();
+        prefab.AddComponent<BoxCollider2D>();
+        prefab.AddComponent<Damager>();
+        prefab.AddComponent<BesselCurve>();
+        Arrow template = prefab.AddComponent<Arrow>();
+        template.destroyWhenOutOfView = false;
+        template.timeBeforeAutodestruct = 0;
+        template.m_CollisionGroundDamagerEnable = true;
+        prefab.SetActive(false);
+        StandInContent.Register(prefab.name, prefab);
+        ArrowPool pool = null;
+        ArrowPool.GetObjectPool(prefab.name, p => pool = p, 1);
+        GameObject ground = GameObject.Find("Ground");
+        ground.layer = LayerMask.NameToLayer(ProjectDefine.LAYER_GROUND);
+        try
+        {
+            TestGame.Frames(1f);
+            // Lands on its ground and stays there for some frames before its return timer fires.
+            Arrow arrow = pool.Pop(new Vector2(0, 0.2f)).m_Arrow;
+            arrow.SetTarget(ground, new Vector3(0, 0.2f, 0));
+            TestGame.Frames(0.15f);
+            Assert.False(arrow.gameObject.activeSelf);
+            Assert.Same(arrow, pool.Pop(new Vector2(0, 5)).m_Arrow);
+            arrow.SetTarget(ground, new Vector3(5, 5, 0));
+            TestGame.Frames(0.15f);
+            Assert.True(arrow.gameObject.activeSelf);
+
+            // Chased a monster, then is aimed at a position.
+            arrow.SetTarget(Object.FindObjectOfType<EnemyBehaviour>().GetComponent<Collider2D>());
+            arrow.ReturnToPool();
+            pool.Pop(new Vector2(0, 5)).m_Arrow.SetTarget(ground, new Vector3(-5, 5, 0));
+            TestGame.Frames(0.02f);
+            Assert.Equal(new Vector3(-5, 5, 0), arrow.GetComponent<BesselCurve>().m_EndPoint);
+        }
+        finally
+        {
+            Object.Destroy(pool.gameObject);
+            Object.Destroy(prefab);
+            TestGame.LeaveLevel();
+        }
+    }
 }

@@ -30,6 +30,7 @@ public class Arrow : BaseObject
     protected float m_Timer = 0;
     private string m_AssetName;
     private bool m_IsExplosive;
+    private uint m_ReturnTimerID;
     public string AssetName => m_AssetName;
 
     public Damager Damager => m_Damager;
@@ -189,11 +190,11 @@ public class Arrow : BaseObject
         }
 
         // Explosive arrows and arrows without ground damage never arm on landing. Landing arms the
-        // damager and schedules a return after 100 timer units.
-        if (CheckGrounded() && m_CollisionGroundDamagerEnable && !m_IsExplosive)
+        // damager and schedules one return after 100 timer units.
+        if (CheckGrounded() && m_CollisionGroundDamagerEnable && !m_IsExplosive && m_ReturnTimerID == 0)
         {
             EnableDamage();
-            TimerHeap.AddTimer(100, 0, () =>
+            m_ReturnTimerID = TimerHeap.AddTimer(100, 0, () =>
             {
                 // The arrow may be destroyed before the timer fires.
                 if (this != null)
@@ -223,6 +224,9 @@ public class Arrow : BaseObject
     public void Sleep()
     {
         DisableDamage();
+        m_TargetCollider2D = null;
+        TimerHeap.DelTimer(m_ReturnTimerID);
+        m_ReturnTimerID = 0;
         m_IsExplosive = false;
     }
     /// <summary>
