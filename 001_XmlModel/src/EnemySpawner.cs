@@ -133,10 +133,10 @@ public class EnemySpawner : ObjectPool<EnemySpawner, Enemy, Vector2>
 
     private void OnLoadResouceComplete(AsyncOperationHandle<GameObject> handle)
     {
+        // The handle is kept so OnDestroy can release the asset, or the failed load.
+        m_EnemyPrefabHandle = handle;
         if (handle.Status == AsyncOperationStatus.Succeeded)
         {
-            // The handle is kept so OnDestroy can release the asset.
-            m_EnemyPrefabHandle = handle;
             m_PoolObjectPrefab = m_EnemyPrefabHandle.Result;
             if (m_PoolObjectPrefab == null)
             {
@@ -265,8 +265,11 @@ public class EnemySpawner : ObjectPool<EnemySpawner, Enemy, Vector2>
 
         //释放对象池
         pool.Clear();
-        // The prefab handle is released after the pool list is cleared.
-        Addressables.Release(m_EnemyPrefabHandle);
+        // The prefab handle is released after the pool list is cleared; it is not valid until the load completes.
+        if (m_EnemyPrefabHandle.IsValid())
+        {
+            Addressables.Release(m_EnemyPrefabHandle);
+        }
         ClearTimer();
     }
 
