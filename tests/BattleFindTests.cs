@@ -108,4 +108,40 @@ public class BattleFindTests
             TestGame.LeaveLevel();
         }
     }
+
+    [Fact]
+    public void AnArrowTowerDestroyedSoonAfterPlacementSpawnsNoArcher()
+    {
+        TestGame.EnterLevel1(false);
+        TowerBase towerBase = new GameObject("TowerBase").AddComponent<TowerBase>();
+        towerBase.m_GroundObj = GameObject.Find("Ground");
+        GameObject towerObject = new GameObject("ArrowTower");
+        towerObject.AddComponent<LineRenderer>();
+        GameObject body = new GameObject("Tower");
+        body.transform.SetParent(towerObject.transform, false);
+        body.AddComponent<BoxCollider2D>();
+        body.AddComponent<SpriteRenderer>();
+        Tower tower = towerObject.AddComponent<Tower>();
+        tower.Init(towerBase, XmlDataManager.Instance.GetTowerDataConfig(TowerBase.GetTowerIDByType(TowerType.TOWER_ARROW)));
+        var exceptions = new List<string>();
+        Application.LogCallback onLog = (message, stack, type) =>
+        {
+            if (type == LogType.Exception) exceptions.Add(message);
+        };
+        Application.logMessageReceived += onLog;
+        try
+        {
+            towerObject.AddComponent<TowerArcherArmy>().Init();
+            Object.Destroy(towerObject);
+            TestGame.Frames(1f);
+
+            Assert.Empty(exceptions);
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+            Object.Destroy(towerBase.gameObject);
+            TestGame.LeaveLevel();
+        }
+    }
 }

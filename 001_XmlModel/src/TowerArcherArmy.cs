@@ -45,6 +45,11 @@ public class TowerArcherArmy : MonoBehaviour
                 // fills its own slot.
                 TimerHeap.AddTimer(i * 400, 0, (int index) =>
                 {
+                    // The tower may be destroyed before the timer fires.
+                    if (this == null)
+                    {
+                        return;
+                    }
                     GameObject anchergGo = GameObject.Instantiate<GameObject>(m_AncherPrefab, m_Tower.transform);
                     TowerArcher towerArcher = anchergGo.AddComponent<TowerArcher>();
                     towerArcher.Init(m_Tower);
