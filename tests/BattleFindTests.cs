@@ -144,4 +144,38 @@ public class BattleFindTests
             TestGame.LeaveLevel();
         }
     }
+
+    [Fact]
+    public void ASoldierPoolIsLoadedOnceForARoleNamedApartFromItsChar()
+    {
+        TestGame.EnterLevel1(false);
+        RoleDataConfig role = XmlDataManager.Instance.GetRoleDataConfig(1001);
+        GameObject prefab = new GameObject("Soldier");
+        prefab.AddComponent<DragonBones.UnityArmatureComponent>();
+        prefab.AddComponent<BoxCollider2D>();
+        prefab.AddComponent<Damager>();
+        prefab.AddComponent<SoldierRoot>();
+        prefab.SetActive(false);
+        StandInContent.Register(prefab.name, prefab);
+        string name = role.Name;
+        role.Name = "Barracks" + name;
+        var pools = new List<SoldierPool>();
+        try
+        {
+            SoldierPool.GetObjectPool(1001, pools.Add, 1);
+            TestGame.Frames(0.1f);
+            SoldierPool.GetObjectPool(1001, pools.Add, 1);
+            TestGame.Frames(0.1f);
+
+            Assert.Equal(2, pools.Count);
+            Assert.Same(pools[0], pools[1]);
+        }
+        finally
+        {
+            role.Name = name;
+            pools.ForEach(pool => Object.Destroy(pool.gameObject));
+            Object.Destroy(prefab);
+            TestGame.LeaveLevel();
+        }
+    }
 }
