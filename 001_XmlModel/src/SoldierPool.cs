@@ -26,7 +26,7 @@ public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
         m_PreName = "po";
 
         // Uses initialPoolCount as it is at this point; GetObjectPool assigns the requested count
-        // only after Init, so the prewarm uses the earlier value.
+        // before Init.
         for (int i = 0; i < initialPoolCount; ++i)
         {
             SoldierObject caper = CreateNewPoolObject();
@@ -71,8 +71,8 @@ public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
                     GameObject _go = new GameObject(go.name + "_Pool");
                     objPool = _go.AddComponent<SoldierPool>();
                     objPool.m_CharID = charConfig.ID;
-                    objPool.Init(roleConfig, go, handle);
                     objPool.initialPoolCount = initialPoolCount;
+                    objPool.Init(roleConfig, go, handle);
                     s_PoolInstances[roleConfig.Name] = objPool;
                     action(objPool);
                 }
