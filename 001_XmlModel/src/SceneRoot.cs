@@ -26,6 +26,7 @@ public class SceneRoot :MonoBehaviour
     List<EnemySpawner> m_EnemySpawner;
     List<uint> m_WaveTimerIDList; 
     uint m_BoCiTimer;
+    AsyncOperationHandle<GameObject> m_SpawnerEffHandle;
     
     
     float m_IntoTimer;
@@ -212,6 +213,9 @@ public class SceneRoot :MonoBehaviour
         m_BattleData = null;
         m_EnemySpawner = null;
         m_WaveTimerIDList = null;
+        if (m_SpawnerEffHandle.IsValid()) {
+            Addressables.Release(m_SpawnerEffHandle);
+        }
     }
 
     private void InitMinMap() 
@@ -289,7 +293,8 @@ public class SceneRoot :MonoBehaviour
                 spawnerPosList.Add(pos);
             }
         }
-        Addressables.LoadAssetAsync<GameObject>("PoisonGas").Completed += (handle) => 
+        m_SpawnerEffHandle = Addressables.LoadAssetAsync<GameObject>("PoisonGas");
+        m_SpawnerEffHandle.Completed += (handle) => 
         {
             GameObject prefab = handle.Result;
             // Checks for a failed load and for this scene object having been destroyed before the
