@@ -4,29 +4,16 @@ using Xunit;
 
 public class SlipTests
 {
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
     [Fact]
     public void ShowingTheGuideVideoAgainKeepsThePreviousVideoMarkedSeen()
     {
         PlayerRecord record = TestGame.UseNewRecord();
-        GameObject canvas = new GameObject("Canvas");
-        canvas.tag = "_TagCanvas";
-        Child(canvas, "ScriptManager");
-        Child(canvas, "UIMask").AddComponent<Image>();
-        GameObject camera = Child(canvas, "UICamera");
-        camera.AddComponent<Camera>();
-        camera.tag = "_TagUICamera";
-        GameObject form = Child(canvas, "GuideVideoUI");
+        GameObject canvas = TestGame.UICanvas();
+        GameObject form = TestGame.Child(canvas, "GuideVideoUI");
         form.AddComponent<UnityEngine.Video.VideoPlayer>();
-        Child(form, "RawImage").AddComponent<RawImage>();
-        Child(form, "CloseBtn");
-        Toggle toggle = Child(form, "Toggle").AddComponent<Toggle>();
+        TestGame.Child(form, "RawImage").AddComponent<RawImage>();
+        TestGame.Child(form, "CloseBtn");
+        Toggle toggle = TestGame.Child(form, "Toggle").AddComponent<Toggle>();
         GuideVideoUI ui = form.AddComponent<GuideVideoUI>();
         try
         {
@@ -79,18 +66,7 @@ public class SlipTests
     {
         PlayerRecord record = TestGame.UseNewRecord();
         record.AddLevel(LevelPanel.PANEL_LEVEL_NUM, 1);
-        GameObject form = new GameObject("LevelRecordUI");
-        foreach (string name in new[] { "StartButton", "BackBtn", "QianghuaBtn", "BombBtn", "PanelContext", "Mask" })
-        {
-            Child(form, name);
-        }
-        Child(form, "PassPreJinbiBtn").AddComponent<Image>();
-        Child(form, "XunzhangValue").AddComponent<Text>();
-        Child(form, "LevelPanelScrollRect").AddComponent<ScrollRect>();
-        GameObject panel = Child(form, "LevelPanel0");
-        panel.tag = "LevelPanel";
-        panel.AddComponent<LevelPanel>();
-        LevelRecordUI ui = form.AddComponent<LevelRecordUI>();
+        LevelRecordUI ui = TestGame.LevelRecordForm(null);
         try
         {
             // Levels 1 to 18 are on the only page.
@@ -100,7 +76,7 @@ public class SlipTests
         {
             ui.Hiding();
             TestGame.Frames(0.1f);
-            UnityEngine.Object.DestroyImmediate(form);
+            UnityEngine.Object.DestroyImmediate(ui.gameObject);
         }
     }
 
@@ -118,7 +94,7 @@ public class SlipTests
             towerBase.m_GroundObj = GameObject.Find("Ground");
             GameObject towerObject = new GameObject("ArrowTower");
             towerObject.AddComponent<LineRenderer>();
-            GameObject body = Child(towerObject, "Tower");
+            GameObject body = TestGame.Child(towerObject, "Tower");
             body.AddComponent<BoxCollider2D>();
             body.AddComponent<SpriteRenderer>();
             Tower tower = towerObject.AddComponent<Tower>();

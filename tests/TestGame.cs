@@ -119,6 +119,48 @@ static class TestGame
         Frames(0.1f);
     }
 
+    /// <summary>A new child object of parent, as a prefab's node.</summary>
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    /// <summary>The canvas a form's BaseUIForm looks for: script node, mask and UI camera.</summary>
+    public static GameObject UICanvas()
+    {
+        GameObject canvas = new GameObject("Canvas");
+        canvas.tag = "_TagCanvas";
+        Child(canvas, "ScriptManager");
+        Child(canvas, "UIMask").AddComponent<Image>();
+        GameObject camera = Child(canvas, "UICamera");
+        camera.AddComponent<Camera>();
+        camera.tag = "_TagUICamera";
+        return canvas;
+    }
+
+    /// <summary>The level select form with the nodes LevelRecordUI.Awake looks up.</summary>
+    public static LevelRecordUI LevelRecordForm(GameObject parent)
+    {
+        GameObject form = new GameObject("LevelRecordUI");
+        if (parent != null)
+        {
+            form.transform.SetParent(parent.transform, false);
+        }
+        foreach (string name in new[] { "StartButton", "BackBtn", "QianghuaBtn", "BombBtn", "PanelContext", "Mask" })
+        {
+            Child(form, name);
+        }
+        Child(form, "PassPreJinbiBtn").AddComponent<Image>();
+        Child(form, "XunzhangValue").AddComponent<Text>();
+        Child(form, "LevelPanelScrollRect").AddComponent<ScrollRect>();
+        GameObject panel = Child(form, "LevelPanel0");
+        panel.tag = "LevelPanel";
+        panel.AddComponent<LevelPanel>();
+        return form.AddComponent<LevelRecordUI>();
+    }
+
     /// <summary>Advances the stand-in engine by that much game time.</summary>
     public static void Frames(float seconds)
     {

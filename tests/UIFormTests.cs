@@ -5,22 +5,15 @@ using Xunit;
 
 public class UIFormTests
 {
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
     [Fact]
     public void OpeningTheVolumePopupLeavesMutedChannelsMuted()
     {
         TestGame.Boot();
         AudioSource[] channels = BackgroundMusicPlayer.Instance.GetComponents<AudioSource>();
         GameObject form = new GameObject("OptionSetUI");
-        Child(form, "BackBtn");
-        Child(form, "EnvMusicVolum").AddComponent<Slider>();
-        Child(form, "GameMusicVolum").AddComponent<Slider>();
+        TestGame.Child(form, "BackBtn");
+        TestGame.Child(form, "EnvMusicVolum").AddComponent<Slider>();
+        TestGame.Child(form, "GameMusicVolum").AddComponent<Slider>();
         try
         {
             foreach (AudioSource channel in channels)
@@ -43,17 +36,17 @@ public class UIFormTests
     {
         PlayerRecord record = TestGame.UseNewRecord();
         GameObject form = new GameObject("StartMenuUI");
-        Child(form, "SetBtn");
-        Child(form, "CloseButton");
+        TestGame.Child(form, "SetBtn");
+        TestGame.Child(form, "CloseButton");
         GameObject[] slots = new GameObject[2];
         for (int i = 0; i < slots.Length; i++)
         {
-            GameObject row = Child(form, "Record" + i);
-            Child(row, "DelBtn").AddComponent<Button>();
-            slots[i] = Child(row, "RecordBtn");
+            GameObject row = TestGame.Child(form, "Record" + i);
+            TestGame.Child(row, "DelBtn").AddComponent<Button>();
+            slots[i] = TestGame.Child(row, "RecordBtn");
             slots[i].tag = "recordBtn";
             slots[i].AddComponent<Button>();
-            Child(slots[i], "Text").AddComponent<Text>();
+            TestGame.Child(slots[i], "Text").AddComponent<Text>();
         }
         StartMenuUI ui = form.AddComponent<StartMenuUI>();
         try
@@ -73,37 +66,20 @@ public class UIFormTests
     public void HiddenResultAndLevelSelectFormsNoLongerTakeTheAdResult()
     {
         TestGame.UseNewRecord();
-        GameObject canvas = new GameObject("Canvas");
-        canvas.tag = "_TagCanvas";
-        Child(canvas, "ScriptManager");
-        Child(canvas, "UIMask").AddComponent<Image>();
-        GameObject camera = Child(canvas, "UICamera");
-        camera.AddComponent<Camera>();
-        camera.tag = "_TagUICamera";
-        GameObject passForm = Child(canvas, "LevelPassUI");
-        Child(passForm, "PassLevelTip").AddComponent<Text>();
-        Child(passForm, "XunZhangValue").AddComponent<Text>();
-        Child(passForm, "CloseBtn");
-        Child(passForm, "RewardVideoBtn").AddComponent<Button>();
+        GameObject canvas = TestGame.UICanvas();
+        GameObject passForm = TestGame.Child(canvas, "LevelPassUI");
+        TestGame.Child(passForm, "PassLevelTip").AddComponent<Text>();
+        TestGame.Child(passForm, "XunZhangValue").AddComponent<Text>();
+        TestGame.Child(passForm, "CloseBtn");
+        TestGame.Child(passForm, "RewardVideoBtn").AddComponent<Button>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject star = Child(passForm, "Star" + i);
+            GameObject star = TestGame.Child(passForm, "Star" + i);
             star.AddComponent<Image>();
             star.AddComponent<LevelPassStar>();
         }
         LevelPassUI passUI = passForm.AddComponent<LevelPassUI>();
-        GameObject levelForm = Child(canvas, "LevelRecordUI");
-        foreach (string name in new[] { "StartButton", "BackBtn", "QianghuaBtn", "BombBtn", "PanelContext", "Mask" })
-        {
-            Child(levelForm, name);
-        }
-        Child(levelForm, "PassPreJinbiBtn").AddComponent<Image>();
-        Child(levelForm, "XunzhangValue").AddComponent<Text>();
-        Child(levelForm, "LevelPanelScrollRect").AddComponent<ScrollRect>();
-        GameObject panel = Child(levelForm, "LevelPanel0");
-        panel.tag = "LevelPanel";
-        panel.AddComponent<LevelPanel>();
-        LevelRecordUI levelUI = levelForm.AddComponent<LevelRecordUI>();
+        LevelRecordUI levelUI = TestGame.LevelRecordForm(canvas);
         try
         {
             foreach (var asked in new[] { RewardViedoFunction.PASS_LEVEL_XUNZHANG, RewardViedoFunction.PASS_ADD_START_GOLD })
