@@ -1,6 +1,6 @@
 // Stand-in for the ByteDance Pangle ad SDK (namespace ByteDance.Union; the SDK and any ad service are not
 // available here): the ad types the SDK's listener interfaces name (those interfaces are in the game's
-// 001_XmlModel/src/ByteDance/Union). No ad of these kinds is ever loaded, so none is ever made.
+// game/ByteDance/Union). No ad of these kinds is ever loaded, so none is ever made.
 namespace ByteDance.Union
 {
     public sealed class BannerAd

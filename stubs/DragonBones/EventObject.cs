@@ -1,6 +1,6 @@
 // Stand-in for the DragonBones runtime's animation event object (the DragonBones runtime is not available here):
 // the event type names the game listens for and the animation state the event is about.
-// The listener delegate ListenerDelegate<T> lives in the game's own DragonBones files (001_XmlModel/src/DragonBones).
+// The listener delegate ListenerDelegate<T> lives in the game's own DragonBones files (game/DragonBones).
 namespace DragonBones
 {
     /// <summary>
