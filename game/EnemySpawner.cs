@@ -112,7 +112,7 @@ public class EnemySpawner : ObjectPool<EnemySpawner, Enemy, Vector2>
         //配置赋值
         m_RoleID = roleDataConfig.ID;
         //初始化对象池数量由配置表提供
-        initialPoolCount = MathUtil.Fn2((int)m_FnStart);
+        initialPoolCount = MathUtil.Fn2(m_FnStart);
         PLog.Debug("0EnemySpawner: 下标：{0} 值：{1}", m_FnStart, initialPoolCount);
 
         m_PreName = roleDataConfig.Name;
