@@ -90,7 +90,7 @@ public class GroundBomb : BaseObject
             if (vfxPool != null)
             {
                 // Zero alpha hides the bomb sprite while the explosion plays.
-                m_SpriteRenderer.color = new Color((float)(255), (float)(255),(float)(255),(float)(0));
+                m_SpriteRenderer.color = new Color(255, 255,255,0);
                 vfxPool.Trigger(transform.position, 0, 1.62f, false, new Vector3(0, 0,0), transform, m_Ground);
             }
             else
