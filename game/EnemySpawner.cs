@@ -157,8 +157,7 @@ public class EnemySpawner : ObjectPool<EnemySpawner, Enemy, Vector2>
     {
         // With m_UseFn set, each wave moves one step further along Fn2, so waves grow. Without it,
         // every wave has the count at m_FnStart.
-        var num = MathUtil.Fn2(m_UseFn ? m_FnStart + waveCounter : m_FnStart);
-        m_SpwanNum = num;
+        m_SpwanNum = MathUtil.Fn2(m_UseFn ? m_FnStart + waveCounter : m_FnStart);
         PLog.Debug("ResetWaveSpawnerNum ：m_SpwanNum" + m_SpwanNum);
     }
 
