@@ -84,9 +84,8 @@ public class GroundBomb : BaseObject
         }
 
 
-        VFXPool.GetObjectPool("SmallExplosion", p =>
+        VFXPool.GetObjectPool("SmallExplosion", vfxPool =>
         {
-            var vfxPool = p;
             if (vfxPool != null)
             {
                 // Zero alpha hides the bomb sprite while the explosion plays.
