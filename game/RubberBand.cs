@@ -23,10 +23,8 @@ public class RubberBand : MonoBehaviour
 
     private void ShowTeleporter()
     {
-        VFXPool.GetObjectPool("teleporter_small", (p) =>
+        VFXPool.GetObjectPool("teleporter_small", (vfx) =>
         {
-            VFXPool vfx = p;
-
             if (vfx != null)
             {
                 Vector3 vPos = Vector3.down * 0.3f;
