@@ -11,10 +11,10 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 public class VFXPool : ObjectPool<VFXPool, VFXObject, Vector2>
 {
     private string m_Name;
-    public void Init(string assetName, GameObject p)
+    public void Init(string assetName, GameObject prefab)
     {
         this.m_Name = assetName;
-        this.m_PoolObjectPrefab = p;
+        this.m_PoolObjectPrefab = prefab;
         for (int i = 0; i < initialPoolCount; i++)
         {
             VFXObject m = CreateNewPoolObject();
@@ -45,18 +45,18 @@ public class VFXPool : ObjectPool<VFXPool, VFXObject, Vector2>
         else
         {
             Addressables.LoadAssetAsync<GameObject>(assetName).Completed += (AsyncOperationHandle<GameObject> handle) => {
-                GameObject p = handle.Result;
-                if (p != null)
+                GameObject prefab = handle.Result;
+                if (prefab != null)
                 {
                     // Checked again because two requests for the same name can both start a load
                     // before either completes, and the second must reuse the first pool.
                     if (!s_PoolInstances.TryGetValue(assetName, out objPool))
                     {
-                        GameObject go = new GameObject(p.name + "_Pool");
+                        GameObject go = new GameObject(prefab.name + "_Pool");
                         objPool = go.AddComponent<VFXPool>();
                         // Set before Init, which creates that many objects up front.
                         objPool.initialPoolCount = initialPoolCount;
-                        objPool.Init(assetName, p);
+                        objPool.Init(assetName, prefab);
                         s_PoolInstances[assetName] = objPool;
                     }
                     action.Invoke(objPool);
