@@ -17,9 +17,9 @@ public class VFXPool : ObjectPool<VFXPool, VFXObject, Vector2>
         this.m_PoolObjectPrefab = prefab;
         for (int i = 0; i < initialPoolCount; i++)
         {
-            VFXObject m = CreateNewPoolObject();
-            PLog.Debug("初始化VFXPool：" + m.instance.name);
-            this.pool.Add(m);
+            VFXObject vfxObj = CreateNewPoolObject();
+            PLog.Debug("初始化VFXPool：" + vfxObj.instance.name);
+            this.pool.Add(vfxObj);
         }
     }
 
