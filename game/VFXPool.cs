@@ -125,16 +125,16 @@ public class VFXPool : ObjectPool<VFXPool, VFXObject, Vector2>
         base.OnUnPauseGame();
         // Each expiry and each pending start moves later by the paused time. For example, paused
         // at 10s and resumed at 13s, an expiry at 12 becomes 15.
-        float tmp = Time.time - BaseObject.m_PauseTime;
+        float pausedTime = Time.time - BaseObject.m_PauseTime;
         foreach (var itr in m_RunningFx)
         {
-            itr.expires += tmp;
+            itr.expires += pausedTime;
         }
         // The same shift for every item keeps the queue's order.
         for (int i = 0; i < m_PendingFx.items.Count; ++i)
         {
             PendingVFX pfx = m_PendingFx.items[i];
-            pfx.startAt += tmp;
+            pfx.startAt += pausedTime;
             m_PendingFx.items[i] = pfx;
         }
 
