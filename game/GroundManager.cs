@@ -103,12 +103,12 @@ public class GroundManager : MonoBehaviour
     {
         int count = groundCollider.pointCount;
         Vector2[] Points = groundCollider.points;
-        Vector3 temp;
+        Vector3 start;
         for (int j = 0; j < count - 1; j++)
         {
-            temp = groundCollider.transform.TransformPoint(Points[j]);
+            start = groundCollider.transform.TransformPoint(Points[j]);
             Vector3 end = groundCollider.transform.TransformPoint(Points[j + 1]);
-            var res = LineUtil.GetIntersection(temp, end, pos, pos + Vector3.down * 10f);
+            var res = LineUtil.GetIntersection(start, end, pos, pos + Vector3.down * 10f);
             if(res != Vector3.zero)
             {
                 return res;
