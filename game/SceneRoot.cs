@@ -303,14 +303,14 @@ public class SceneRoot :MonoBehaviour
             {
                 foreach (Vector3 vec in spawnerPosList)
                 {
-                    GameObject temp = GameObject.Instantiate(prefab);
-                    Vector3 p = default(Vector3);
-                    if (GroundManager.Instance.GetGroundIntersection(vec, ref p))
+                    GameObject effect = GameObject.Instantiate(prefab);
+                    Vector3 groundPos = default(Vector3);
+                    if (GroundManager.Instance.GetGroundIntersection(vec, ref groundPos))
                     {
                         // The effect is lifted 0.2 units above the ground hit; if there is no hit
                         // it stays at the origin.
-                        temp.transform.position = p + Vector3.up * 0.2f;
-                        UnityUtil.UpdateParticleSortingLayer(temp.GetComponent<ParticleSystem>(), EntryLayerManager.Instance.LowestGround);
+                        effect.transform.position = groundPos + Vector3.up * 0.2f;
+                        UnityUtil.UpdateParticleSortingLayer(effect.GetComponent<ParticleSystem>(), EntryLayerManager.Instance.LowestGround);
                     }
                 }
             }
