@@ -436,7 +436,7 @@ public class SceneRoot :MonoBehaviour
             }
 
             //波中波次产生波怪物数据
-            uint timer = TimerHeap.AddTimer<bool>(waveSpawnerDelay * 1000, 0, (p) =>
+            uint timer = TimerHeap.AddTimer<bool>(waveSpawnerDelay * 1000, 0, (isLastSpawner) =>
             {
                 if (this != null)
                 {
@@ -449,7 +449,7 @@ public class SceneRoot :MonoBehaviour
                         roleID += m_LevelDataConfig.MonsterEnhanceRoleIDAdd;
                     }
                     rdc = XmlDataManager.Instance.GetRoleDataConfig(roleID);
-                    spawner.OneWaveMonsters(rdc, p);
+                    spawner.OneWaveMonsters(rdc, isLastSpawner);
                     PLog.Debug("当前第 {0} 波， 怪物ID为 {1}", m_BattleData.WaveCounter, rdc.ID);
                 }
             }, i == m_EnemySpawner.Count);
