@@ -178,7 +178,7 @@ public class EnemySpawner : ObjectPool<EnemySpawner, Enemy, Vector2>
             // and 3 monsters, they leave at 0, 1000 and 2000 ms.
             for (uint i = 0; i < m_SpwanNum; i++)
             {
-                var timerID = TimerHeap.AddTimer((i * m_SpawnDelay * 1000), 0, (bool p) =>
+                var timerID = TimerHeap.AddTimer((i * m_SpawnDelay * 1000), 0, (bool isLastMonster) =>
                 {
                     // The timer can fire after this spawner has been destroyed; Unity's overloaded
                     // null check skips the spawn in that case.
@@ -188,7 +188,7 @@ public class EnemySpawner : ObjectPool<EnemySpawner, Enemy, Vector2>
                         enemyBehaviour.Enemy.m_RoleBehaviour.ID = roleDataConfig.ID;
                         enemyBehaviour.LoadRoleConfig();
 
-                        if (p)
+                        if (isLastMonster)
                         {
                             PLog.Debug("第 {0} 波， 最后一个怪物出发！", SceneRoot.Instance.BattleData.WaveCounter);
                             MessageCenter.SendMessage(UICmd.Game, UIParam.WaveCD, null);
