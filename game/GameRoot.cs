@@ -83,9 +83,9 @@ public class GameRoot : MonoBehaviour
             yield return null;
         }
 
-        var ls = Addressables.ResourceLocators;
+        var locators = Addressables.ResourceLocators;
         List<object> keys = new List<object>();
-        foreach (var loc in ls)
+        foreach (var loc in locators)
         {
             foreach (var key in loc.Keys)
             {
