@@ -72,7 +72,7 @@ public class ScenesManager : MonoBehaviour
         }
     }
 
-    private void OnSceneLoaded(AsyncOperationHandle<SceneInstance> obj, System.Action action = null)
+    private void OnSceneLoaded(AsyncOperationHandle<SceneInstance> handle, System.Action action = null)
     {
         UIFrame.MessageCenter.SendMessage(UICmd.Game, UIParam.ChangeSceneLoadingProcess, 100);
         IntoScene(action);
