@@ -19,10 +19,10 @@ public abstract class ObjectPool<TPool, TObject, TInfo>: ObjectPool<TPool, TObje
                 return pool[i];
             }
         }
-        TObject off = CreateNewPoolObject();
-        pool.Add(off);
-        off.inPool = false;
-        off.WakeUp(info);
-        return off;
+        TObject newPoolObject = CreateNewPoolObject();
+        pool.Add(newPoolObject);
+        newPoolObject.inPool = false;
+        newPoolObject.WakeUp(info);
+        return newPoolObject;
     }
 }
