@@ -8,7 +8,7 @@ public class SubAreaLogicScript : MonoBehaviour
     /// </summary>
     void OnTriggerEnter2D(Collider2D collider)
     {
-        if (collider.CompareTag("Hero"))
+        if (collider.CompareTag(GameConst.TagHero))
         {
             GameManager.HeroCurSubLine.Clear();
             foreach (GameObject hero in GameManager.GetInstance().HeroScripts.AllHeroObjs)
