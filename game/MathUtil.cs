@@ -35,9 +35,9 @@ public class MathUtil
 
         // Example: center (0,0), r 1, from (-2,0) to (2,0). A=16, B=-16, C=3, detail=64, t=0.75
         // and 0.25, which give (1,0) and (-1,0).
-        t = (float)((-B + Mathf.Sqrt(detail)) / (2 * A));
+        t = (-B + Mathf.Sqrt(detail)) / (2 * A);
         intersection1 = new Vector2(point1.x + t * dx, point1.y + t * dy);
-        t = (float)((-B - Mathf.Sqrt(detail)) / (2 * A));
+        t = (-B - Mathf.Sqrt(detail)) / (2 * A);
         intersection2 = new Vector2(point1.x + t * dx, point1.y + t * dy);
         return 2;
 

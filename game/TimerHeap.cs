@@ -17,7 +17,7 @@ internal static class TimerHeap
 
     private static ulong RealMs()
     {
-        return (ulong)((double)Time.realtimeSinceStartup * 1000.0);
+        return (ulong)(Time.realtimeSinceStartup * 1000.0);
     }
 
     /// <summary>
