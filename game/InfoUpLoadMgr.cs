@@ -45,11 +45,10 @@ public class InfoUpLoadMgr : MonoBehaviour
 	public void Online()
     {
         //设备名称, 设备唯一标识符
-        var content = this.m_SystemInfo;
         WWWForm wf = new WWWForm();
         wf.AddField("id", this.m_DeviceUniqueIdentifier);
         wf.AddField("act", "online");
-        wf.AddField("info", content);
+        wf.AddField("info", this.m_SystemInfo);
         StartCoroutine(SendData(wf));
     }
 
