@@ -60,15 +60,15 @@ public class LogTxtManager
         // touches the disk.
         if (!m_IsWriteFile)
             return;
-        FileInfo t = new FileInfo(m_LogFilePath);
+        FileInfo logFile = new FileInfo(m_LogFilePath);
         StreamWriter sw;
-        if (!t.Exists)
+        if (!logFile.Exists)
         {
-            sw = t.CreateText();
+            sw = logFile.CreateText();
         }
         else
         {
-            sw = t.AppendText();
+            sw = logFile.AppendText();
         }
 
         // Only entries added since the last flush are written, so each entry reaches the file at
@@ -138,10 +138,10 @@ public class LogTxtManager
 
     private void ClearLogFile()
     {
-        FileInfo f = new FileInfo(m_LogFilePath);
-        if (f.Exists)
+        FileInfo logFile = new FileInfo(m_LogFilePath);
+        if (logFile.Exists)
         {
-            f.Delete();
+            logFile.Delete();
         }
     }
 }
