@@ -86,14 +86,14 @@ public class LogTxtManager
     {
         int maxLogNumber = 50;
         string strLog = "";
-        int n = 0;
+        int startIndex = 0;
         if (m_LogTxt.Count > maxLogNumber)
         {
             // Only the newest 50 entries are returned. For example, with 120 entries the loop
             // starts at index 70.
-            n = m_LogTxt.Count - maxLogNumber;
+            startIndex = m_LogTxt.Count - maxLogNumber;
         }
-        for (int i = n; i < m_LogTxt.Count; ++i)
+        for (int i = startIndex; i < m_LogTxt.Count; ++i)
         {
             strLog += m_LogTxt[i];
             strLog += "\n";
