@@ -20,9 +20,8 @@ namespace XmlModel
 
             m_PropertyUpgradeConfigs = new Dictionary<int, PropertyUpgradeConfig>();
             PropertyUpgradeConfigList _list = (PropertyUpgradeConfigList)xs.Deserialize(reader);
-            var sureList = _list.PropertyUpgradeList;
 
-            foreach (PropertyUpgradeConfig item in sureList)
+            foreach (PropertyUpgradeConfig item in _list.PropertyUpgradeList)
             {
                 // Rows with the same property and level overwrite each other, so the last one in
                 // the file wins.
