@@ -47,10 +47,10 @@ namespace XmlModel
             {
                 return this.GuideList[0];
             }
-            bool isOk = false;
+            bool foundId = false;
             foreach (GuideConfig d in this.GuideList)
             {
-                if (isOk)
+                if (foundId)
                 {
                     return d;
                 }
@@ -58,7 +58,7 @@ namespace XmlModel
                 // even if it repeats the ID.
                 if (d.ID == id)
                 {
-                    isOk = true;
+                    foundId = true;
                 }
             }
             PLog.Trace("引导内容全部完成");
