@@ -48,15 +48,15 @@ namespace XmlModel
                 return this.GuideList[0];
             }
             bool foundId = false;
-            foreach (GuideConfig d in this.GuideList)
+            foreach (GuideConfig guide in this.GuideList)
             {
                 if (foundId)
                 {
-                    return d;
+                    return guide;
                 }
                 // With duplicate IDs, the first match wins, and the element after it is returned
                 // even if it repeats the ID.
-                if (d.ID == id)
+                if (guide.ID == id)
                 {
                     foundId = true;
                 }
