@@ -461,8 +461,7 @@ public class PlayerRecordManager
         record.Xunzhang = 1;
         //初始化赠送一个炸弹
         var time = TimeUtil.GetTimeStamp() - XmlDataManager.Instance.GetCommonValueConfig().BombSunCureTime*5;
-        var bombToNPC = new Bomb {SunCureTime = time};
-        record.BombList.Add(bombToNPC);
+        record.BombList.Add(new Bomb {SunCureTime = time});
 
         m_PlayerRecords[m_RecordID] = record;
         PLog.Trace("创建存档 {0}", m_RecordID);
