@@ -449,7 +449,7 @@ public class PlayerRecordManager
 
         PlayerRecord record = new PlayerRecord();
         record.ID = m_RecordID;
-        record.AddOpenTowerType(1);
+        record.AddOpenTowerType((int)TowerType.TOWER_SOLDIER);
 
         //增加属性
         record.AddProperty(PropertyType.BUILDING_DEF);//建筑物防御
