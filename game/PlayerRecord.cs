@@ -266,11 +266,11 @@ public class PlayerRecord
     }
     public LevelRecord GetLevel(int level)
     {
-        foreach (var l in LevelList)
+        foreach (var levelRecord in LevelList)
         {
-            if (l.Level == level)
+            if (levelRecord.Level == level)
             {
-                return l;
+                return levelRecord;
             }
         }
         return null;
