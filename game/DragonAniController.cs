@@ -382,7 +382,7 @@ public class DragonAniController
     DragonAniBase m_Last;
 
     //每类龙动作状态
-    Dictionary<DragonAniState, DragonAniBase> keyValuePairs = new Dictionary<DragonAniState, DragonAniBase>();
+    Dictionary<DragonAniState, DragonAniBase> m_AniStates = new Dictionary<DragonAniState, DragonAniBase>();
 
     //骨骼动画
     UnityArmatureComponent m_Armature;
@@ -405,21 +405,21 @@ public class DragonAniController
         // constants.
         m_ModelActionConfig = XmlModel.XmlDataManager.Instance.GetModelActionConfig(configKey);
 
-        keyValuePairs[DragonAniState.IDLE] = new IDleAni(this);
-        keyValuePairs[DragonAniState.ATTACK] = new AttackAni(this);
+        m_AniStates[DragonAniState.IDLE] = new IDleAni(this);
+        m_AniStates[DragonAniState.ATTACK] = new AttackAni(this);
 
-        keyValuePairs[DragonAniState.WALK] = new WalkAni(this);
-        keyValuePairs[DragonAniState.JUMP] = new JumpAni(this);
-        keyValuePairs[DragonAniState.DEAD] = new DieAni(this);
-        keyValuePairs[DragonAniState.RUN] = new RunAni(this);
-        keyValuePairs[DragonAniState.CLIMB] = new ClimbAni(this);
-        keyValuePairs[DragonAniState.FLY] = new FlyAni(this);
-        keyValuePairs[DragonAniState.SKILL] = new SkillAni(this);
+        m_AniStates[DragonAniState.WALK] = new WalkAni(this);
+        m_AniStates[DragonAniState.JUMP] = new JumpAni(this);
+        m_AniStates[DragonAniState.DEAD] = new DieAni(this);
+        m_AniStates[DragonAniState.RUN] = new RunAni(this);
+        m_AniStates[DragonAniState.CLIMB] = new ClimbAni(this);
+        m_AniStates[DragonAniState.FLY] = new FlyAni(this);
+        m_AniStates[DragonAniState.SKILL] = new SkillAni(this);
 
 
         // Starts in idle with m_Last also idle so m_Last is never null.
-        m_State = keyValuePairs[DragonAniState.IDLE];
-        m_Last = keyValuePairs[DragonAniState.IDLE];
+        m_State = m_AniStates[DragonAniState.IDLE];
+        m_Last = m_AniStates[DragonAniState.IDLE];
         m_State.Enter();
     }
 
@@ -458,14 +458,14 @@ public class DragonAniController
             // completes; other repeats are ignored.
             if (dragonAniState == DragonAniState.ATTACK)
             {
-                m_Next = keyValuePairs[dragonAniState];
+                m_Next = m_AniStates[dragonAniState];
             }
             
             return;
         }
 
         // A later request overwrites an earlier queued one before it is applied.
-        m_Next = keyValuePairs[dragonAniState]; ;
+        m_Next = m_AniStates[dragonAniState]; ;
     }
 
     /// <summary>
@@ -490,7 +490,7 @@ public class DragonAniController
     public DragonAniBase GetState(DragonAniState dragonAniState)
     {
         // Throws KeyNotFoundException for a state not registered in the constructor.
-        return keyValuePairs[dragonAniState];
+        return m_AniStates[dragonAniState];
     }
 
 }
