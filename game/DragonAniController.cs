@@ -103,8 +103,8 @@ public class AttackAni : DragonAniBase
         // first clip, about 70 in 99.
         if (m_ActtackName2 != null)
         {
-            int num = UnityEngine.Random.Range(1, 100);
-            if (num < 70)
+            int roll = UnityEngine.Random.Range(1, 100);
+            if (roll < 70)
             {
                 m_Contorller.Armature.animation.Play(m_AniName, 1);
             }
