@@ -396,7 +396,6 @@ public class DragonAniController
         // Unity appends text such as "(Clone)" to instantiated names; the config key is the part
         // before the first '('. "Orc(Clone)" gives "Orc".
         int idx = m_Armature.name.IndexOf('(');
-        int lastidx = m_Armature.name.Length;
         string configKey = idx >= 0 ? m_Armature.name.Substring(0, idx) : m_Armature.name;
 
 
