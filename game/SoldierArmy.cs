@@ -31,7 +31,7 @@ public class SoldierArmy : MonoBehaviour
         }
 
 
-        int currentSoldierID = 1001;
+        int currentSoldierID = (int)RoleConfigBaseID.SOLDIER_ID;
 
         PLog.Debug("SoldierArmy Init。 m_Tower.TowerBase.Level={0} currentSoldierID={1}", m_Tower.TowerBase.Level, currentSoldierID);
 
