@@ -191,8 +191,7 @@ public class SoldierBehaviour : BaseObject {
 
     public void SetTowerConfigData() {
         // Every soldier loads the same role config id whatever its tower.
-        int configId = 1001;
-        m_RoleBehaviour.ID = configId;
+        m_RoleBehaviour.ID = (int)RoleConfigBaseID.SOLDIER_ID;
         m_RoleBehaviour.LoadRoleConfig();
     }
 
