@@ -978,11 +978,11 @@ public class RoleBehaviour : BaseObject
 
     public void OnHit(Damager damager, Damageable damageable)
     {
-        PLog.Debug( "{0}被{1}攻击,剩余hp{2} 是否在无敌状态 {3}", this.name, ((Component)damager).gameObject.name,  damageable.CurrentHealth,
+        PLog.Debug( "{0}被{1}攻击,剩余hp{2} 是否在无敌状态 {3}", this.name, damager.gameObject.name,  damageable.CurrentHealth,
             damageable.Invulnerable
             );
 
-        if ( !((Component)damager).GetComponent<Arrow>() && m_RoleMoveType != RoleMoveType.FLY_MOVETYPE) {
+        if ( !damager.GetComponent<Arrow>() && m_RoleMoveType != RoleMoveType.FLY_MOVETYPE) {
             VFXPool.GetObjectPool("GreenBloodSplatDirectional2D", delegate (VFXPool p) {
                 var pool = p;
                 if (pool != null)
