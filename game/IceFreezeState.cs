@@ -14,9 +14,8 @@ public class IceFreezeState : MonoBehaviour
 
     public void OnAdd()
     {
-        VFXPool.GetObjectPool("TowerIce", p =>
+        VFXPool.GetObjectPool("TowerIce", vfxPool =>
         {
-            var vfxPool = p;
             if (vfxPool != null)
             {
                 // The effect lasts ICE_FREEZE_TIME and is parented to this transform.

@@ -983,8 +983,7 @@ public class RoleBehaviour : BaseObject
             );
 
         if ( !damager.GetComponent<Arrow>() && m_RoleMoveType != RoleMoveType.FLY_MOVETYPE) {
-            VFXPool.GetObjectPool("GreenBloodSplatDirectional2D", delegate (VFXPool p) {
-                var pool = p;
+            VFXPool.GetObjectPool("GreenBloodSplatDirectional2D", delegate (VFXPool pool) {
                 if (pool != null)
                 {
                     PLog.Debug (gameObject,  "OnHit transform {0}", transform);

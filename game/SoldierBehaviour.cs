@@ -483,8 +483,7 @@ public class SoldierBehaviour : BaseObject {
         GetComponent<SoldierAI>().enabled = false;
         GetComponent<Damager>().enabled = false;
         m_Armature.animation.timeScale = 0;
-        VFXPool.GetObjectPool("LittleIce", (p) => {
-            VFXPool pool = p;
+        VFXPool.GetObjectPool("LittleIce", (pool) => {
             if (pool != null) {
                 pool.Trigger(Vector3.zero, 0, ProjectDefine.ICE_FREEZE_TIME, false, new Vector3(-90, 0, 180), transform, m_Tower.TowerBaseGroundObj);
             }
