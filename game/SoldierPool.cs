@@ -15,10 +15,10 @@ public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
 
     protected static Dictionary<string, SoldierPool> s_PoolInstances = new Dictionary<string, SoldierPool>();
 
-    public void Init(XmlModel.RoleDataConfig charConfig, GameObject p, AsyncOperationHandle handle)
+    public void Init(XmlModel.RoleDataConfig roleConfig, GameObject prefab, AsyncOperationHandle handle)
     {
-        m_Name = charConfig.Name;
-        m_PoolObjectPrefab = p;
+        m_Name = roleConfig.Name;
+        m_PoolObjectPrefab = prefab;
         m_SoldierPrefabHandle = handle;
 
         // Starts ID counter and name prefix used by CreateNewPoolObject.
@@ -31,7 +31,7 @@ public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
         {
             SoldierObject caper = CreateNewPoolObject();
 
-            caper.m_RoleBehaviour.ID = charConfig.ID;
+            caper.m_RoleBehaviour.ID = roleConfig.ID;
             PLog.Debug("初始化SoldierPool：" + caper.instance.name);
             pool.Add(caper);
         }
