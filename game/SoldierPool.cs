@@ -29,11 +29,11 @@ public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
         // before Init.
         for (int i = 0; i < initialPoolCount; ++i)
         {
-            SoldierObject caper = CreateNewPoolObject();
+            SoldierObject soldierObject = CreateNewPoolObject();
 
-            caper.m_RoleBehaviour.ID = roleConfig.ID;
-            PLog.Debug("初始化SoldierPool：" + caper.instance.name);
-            pool.Add(caper);
+            soldierObject.m_RoleBehaviour.ID = roleConfig.ID;
+            PLog.Debug("初始化SoldierPool：" + soldierObject.instance.name);
+            pool.Add(soldierObject);
         }
 
     }
