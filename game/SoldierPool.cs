@@ -67,12 +67,12 @@ public class SoldierPool : ObjectPool<SoldierPool, SoldierObject, Vector2>
             {
                 if (handle.Status == AsyncOperationStatus.Succeeded)
                 {
-                    var go = handle.Result;
-                    GameObject _go = new GameObject(go.name + "_Pool");
-                    objPool = _go.AddComponent<SoldierPool>();
+                    var prefab = handle.Result;
+                    GameObject poolGo = new GameObject(prefab.name + "_Pool");
+                    objPool = poolGo.AddComponent<SoldierPool>();
                     objPool.m_CharID = charConfig.ID;
                     objPool.initialPoolCount = initialPoolCount;
-                    objPool.Init(roleConfig, go, handle);
+                    objPool.Init(roleConfig, prefab, handle);
                     s_PoolInstances[roleConfig.Name] = objPool;
                     action(objPool);
                 }
