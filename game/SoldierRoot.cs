@@ -17,7 +17,7 @@ public class SoldierRoot : MonoBehaviour {
 
     public void Init(int charID) {
         //setting：只用charID在新主题下只用charID
-        XmlModel.CharConfig targetClassConfig = XmlModel.XmlDataManager.Instance.GetCharConfig(charID);
+        XmlModel.CharConfig charConfig = XmlModel.XmlDataManager.Instance.GetCharConfig(charID);
 
         m_Role = gameObject.AddComponent<RoleBehaviour>();
         CharacterController2D characterController2D = gameObject.AddComponent<CharacterController2D>();
@@ -32,7 +32,7 @@ public class SoldierRoot : MonoBehaviour {
         damager.Init();
         damageable.Init();
         soldier.Init();
-        m_Role.Init(damageable, targetClassConfig);
+        m_Role.Init(damageable, charConfig);
         soldierAI.Init();
         jump.Init();
         besselCurve.m_IsRotation = false;
