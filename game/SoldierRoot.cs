@@ -51,10 +51,10 @@ public class SoldierRoot : MonoBehaviour {
             GameObject asset = handle.Result;
             if (asset) {
                 // Spawned one head-renderer height above the head slot's centre.
-                GameObject temp = Instantiate(asset, m_MeshRenderer.bounds.center + Vector3.up * m_MeshRenderer.bounds.size.y, Quaternion.identity);
-                HeadObj headObjBehaviour = temp.GetComponent<HeadObj>();
+                GameObject headObjInstance = Instantiate(asset, m_MeshRenderer.bounds.center + Vector3.up * m_MeshRenderer.bounds.size.y, Quaternion.identity);
+                HeadObj headObjBehaviour = headObjInstance.GetComponent<HeadObj>();
                 headObjBehaviour.Init(transform);
-                temp.transform.SetParent(transform);
+                headObjInstance.transform.SetParent(transform);
 
                 UnityHelper.AddComponent<SimpleTimerCD>(gameObject, "DispatchTimer").Init(false);
 
