@@ -87,10 +87,10 @@ public class MonsterRoot : MonoBehaviour
                 Vector3 pos = m_Armature.transform.TransformPoint(new Vector3(m_HeadSlot.global.x + m_MeshRenderer.bounds.extents.x / 2,
                     m_HeadSlot.global.y + m_MeshRenderer.bounds.extents.y
                 ));
-                var obj = Instantiate(pfb, pos, Quaternion.identity);
-                HeadObj headObjStats = obj.GetComponent<HeadObj>();
+                var headObjInstance = Instantiate(pfb, pos, Quaternion.identity);
+                HeadObj headObjStats = headObjInstance.GetComponent<HeadObj>();
                 headObjStats.Init(transform);
-                obj.transform.SetParent(transform);
+                headObjInstance.transform.SetParent(transform);
                 // The death and hit listeners are wired only after this asynchronous load
                 // succeeds, so without the prefab no gold or death handling happens.
                 damageable.OnTakeDamage.AddListener(headObjStats.OnHit);
