@@ -86,13 +86,13 @@ public class RangeAttacker : MonoBehaviour
                         return;
                     }
                     //创建一个箭对象,并将目标设置为该对象
-                    var go = m_ArrowPool.Pop(m_ShotPos.position);
-                    if (go != null)
+                    var arrowObject = m_ArrowPool.Pop(m_ShotPos.position);
+                    if (arrowObject != null)
                     {
                         // Damage is copied onto the pooled projectile each time, because a reused
                         // projectile keeps the last value it was given.
-                        go.m_Arrow.Damager.damage = m_AttackDamageValue;
-                        go.m_Arrow.SetTarget(targetData);
+                        arrowObject.m_Arrow.Damager.damage = m_AttackDamageValue;
+                        arrowObject.m_Arrow.SetTarget(targetData);
                     }
                 });
             }
@@ -102,11 +102,11 @@ public class RangeAttacker : MonoBehaviour
             if (aniType == "start")
             {
                 //创建一个箭对象,并将目标设置为该对象
-                var go = m_ArrowPool.Pop(m_ShotPos.position);
-                if (go != null)
+                var arrowObject = m_ArrowPool.Pop(m_ShotPos.position);
+                if (arrowObject != null)
                 {
-                    go.m_Arrow.Damager.damage = m_AttackDamageValue;
-                    go.m_Arrow.SetTarget(targetData);
+                    arrowObject.m_Arrow.Damager.damage = m_AttackDamageValue;
+                    arrowObject.m_Arrow.SetTarget(targetData);
                 }
                 else
                 {
