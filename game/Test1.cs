@@ -21,11 +21,11 @@ public class Test1 : MonoBehaviour
 
     void Start()
     {
-        var a = m_TextMeshPro.textBounds.extents;
-        float ff = 0f;
+        var extents = m_TextMeshPro.textBounds.extents;
+        float advanceSum = 0f;
         foreach (var itr in m_TextMeshPro.textInfo.characterInfo)
         {
-            ff += itr.xAdvance;
+            advanceSum += itr.xAdvance;
         }
     }
 
@@ -37,11 +37,11 @@ public class Test1 : MonoBehaviour
     public void SetText(string txt)
     {
         m_TextMeshPro.text = txt;
-        var a = m_TextMeshPro.textBounds.extents;
-        float ff =0f;
+        var extents = m_TextMeshPro.textBounds.extents;
+        float advanceSum =0f;
         foreach(var itr in m_TextMeshPro.textInfo.characterInfo)
         {
-            ff += itr.xAdvance;
+            advanceSum += itr.xAdvance;
         }
     }
 }
