@@ -38,14 +38,14 @@ public class MinMapLine : MonoBehaviour
 
     void CreateLine(GameObject go, SpriteShapeController spriteShapeController) {
         Spline sp = spriteShapeController.spline;
-        int num = sp.GetPointCount();
+        int pointCount = sp.GetPointCount();
         LineRenderer lr = go.AddComponent<LineRenderer>(); 
         lr.useWorldSpace = true;
-        lr.positionCount = num;
+        lr.positionCount = pointCount;
         lr.startWidth = m_LineWidth;
         lr.endWidth = m_LineWidth;
         lr.material = m_LineRenderMaterial;
-        for (int i = 0; i < num; i++) 
+        for (int i = 0; i < pointCount; i++) 
         {
             // Spline points are local to the shape, so they are turned into world space to match
             // useWorldSpace; z is dropped to 0.
