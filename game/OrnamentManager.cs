@@ -54,42 +54,42 @@ public class OrnamentManager : MonoBehaviour
     /// </summary>
     public void CreateOrnament(GameObject ground)
     {
-        int num = 30;
+        int ornamentsPerGround = 30;
         var spriteGround = ground.GetComponent<SpriteShapeController>();
         var spline = spriteGround.spline;
         int count = spline.GetPointCount();
-        int tmpNum = num / count;
-        tmpNum++;
+        int triesPerSegment = ornamentsPerGround / count;
+        triesPerSegment++;
         for (int i = 0; i < count - 1; ++i)
         {
             Vector2 pos = spriteGround.transform.TransformPoint(spline.GetPosition(i));
-            Vector2 posTmp = spriteGround.transform.TransformPoint(spline.GetPosition(i + 1));
-            for (int j = 0; j < tmpNum; ++j)
+            Vector2 nextPos = spriteGround.transform.TransformPoint(spline.GetPosition(i + 1));
+            for (int j = 0; j < triesPerSegment; ++j)
             {
-                GameObject item = m_PrefabList[UnityEngine.Random.Range(0, m_PrefabList.Count)];
+                GameObject prefab = m_PrefabList[UnityEngine.Random.Range(0, m_PrefabList.Count)];
                 
                 Vector3 backPos = Vector3.zero;
                 // Starts 1 unit above the higher end of the segment at a random x between its
                 // ends, and drops down onto the first ground hit.
                 if (!GroundManager.Instance.GetGroundIntersection(new Vector3(
-                        UnityEngine.Random.Range(pos.x, posTmp.x), Mathf.Max(pos.y, posTmp.y) + 1, 0),
+                        UnityEngine.Random.Range(pos.x, nextPos.x), Mathf.Max(pos.y, nextPos.y) + 1, 0),
                         ref backPos))
                 {
                     continue;
                 }
-                GameObject obj = Instantiate(item, backPos + Vector3.up, Quaternion.identity, ground.transform);
-                Ornament ornament = obj.GetComponent<Ornament>();
+                GameObject ornamentObj = Instantiate(prefab, backPos + Vector3.up, Quaternion.identity, ground.transform);
+                Ornament ornament = ornamentObj.GetComponent<Ornament>();
                 if (ornament != null)
                 {
                     //如果是地面上的装饰物，按照设置的偏移量进行设置位置
-                    obj.transform.position += ornament.upDistance;
+                    ornamentObj.transform.position += ornament.upDistance;
 
                     //需要检查是否会导致其超出边界时
                     if (ornament.CheckBord)
                     {
                         // Linecasts 5 units down from both bottom corners of the sprite; a corner
                         // off this ground pushes the ornament half its width toward the inside.
-                        var spr = obj.GetComponent<SpriteRenderer>();
+                        var spr = ornamentObj.GetComponent<SpriteRenderer>();
                         var tempPos = backPos+Vector3.up;
 
                         RaycastHit2D infoLeft = Physics2D.Linecast(tempPos + spr.bounds.size.x/2 * Vector3.left,
@@ -104,26 +104,26 @@ public class OrnamentManager : MonoBehaviour
                                 {
                                     if (infoRight.collider.gameObject != ground)
                                     {
-                                        obj.transform.position += Vector3.left * spr.bounds.size.x / 2;
-                                        PLog.Debug(obj.gameObject, "往左移！！！");
+                                        ornamentObj.transform.position += Vector3.left * spr.bounds.size.x / 2;
+                                        PLog.Debug(ornamentObj.gameObject, "往左移！！！");
                                     }
                                 }
                                 else
                                 {
-                                    obj.transform.position += Vector3.left * spr.bounds.size.x / 2;
-                                    PLog.Debug(obj.gameObject, "往左移！！！");
+                                    ornamentObj.transform.position += Vector3.left * spr.bounds.size.x / 2;
+                                    PLog.Debug(ornamentObj.gameObject, "往左移！！！");
                                 }
                             }
                             else
                             {
-                                obj.transform.position += Vector3.right * spr.bounds.size.x / 2;
-                                PLog.Debug(obj.gameObject, "往右移！！！");
+                                ornamentObj.transform.position += Vector3.right * spr.bounds.size.x / 2;
+                                PLog.Debug(ornamentObj.gameObject, "往右移！！！");
                             }
                         }
                         else
                         {
-                            obj.transform.position += Vector3.right * spr.bounds.size.x / 2;
-                            PLog.Debug(obj.gameObject, "往右移！！！");
+                            ornamentObj.transform.position += Vector3.right * spr.bounds.size.x / 2;
+                            PLog.Debug(ornamentObj.gameObject, "往右移！！！");
                         }
                     }
                 }
