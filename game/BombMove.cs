@@ -80,7 +80,7 @@ public class BombMove : MonoBehaviour
         Vector2 c = m_Collider2D.bounds.center;
         // The ray covers half the collider height down from its centre, so only ground just below
         // the bottom counts.
-        float r = ((float)0.5) * m_Collider2D.bounds.size.y;
+        float r = 0.5f * m_Collider2D.bounds.size.y;
 
         Debug.DrawRay(new Vector2(c.x, c.y), Vector2.down * r, Color.black);
 

@@ -165,7 +165,7 @@ public class Jump : BaseObject
     {
         if (m_JumpState == JumpState.JUMPING)
         {
-            Vector2 dst = (Vector2)m_BesselCurve.m_EndPoint;
+            Vector2 dst = m_BesselCurve.m_EndPoint;
             // Arrival needs both x and y within IsOnDestPos of the end point.
             if (RoleBehaviour.IsOnDestPos (transform.position.x, dst.x) &&
                 RoleBehaviour.IsOnDestPos (transform.position.y, dst.y))

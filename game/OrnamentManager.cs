@@ -20,7 +20,7 @@ public class OrnamentManager : MonoBehaviour
     public void Init()
     {
         m_Instance = this;
-        m_Handle = Addressables.LoadAssetsAsync<GameObject>("ornament", (Action<GameObject>)null);
+        m_Handle = Addressables.LoadAssetsAsync<GameObject>("ornament", null);
         m_Handle.Completed += OnLoad;//异步加载资源
     }
 
