@@ -79,8 +79,7 @@ public class Jump : BaseObject
         m_BesselCurve.m_StartPoint   = transform.position;
         m_TargetCollider2D           = target.m_DamageableCollider;
         m_TargetBone                 = target.GetBone(target.m_DamageableCollider.gameObject.name);
-        Vector3 src = target.GetBonePosition(m_TargetBone);
-        m_BesselCurve.m_EndPoint     = src;
+        m_BesselCurve.m_EndPoint     = target.GetBonePosition(m_TargetBone);
         // The curve is reset with the x of the midpoint between start and end. For example, a
         // start x of 2 and an end x of 6 give 4.
         float halfValue                = ((transform.position + m_BesselCurve.m_EndPoint) / 2).x;
