@@ -77,15 +77,15 @@ public class BombMove : MonoBehaviour
     void CheckGrounded()
     {
         m_LastGround = m_Ground;
-        Vector2 c = m_Collider2D.bounds.center;
+        Vector2 center = m_Collider2D.bounds.center;
         // The ray covers half the collider height down from its centre, so only ground just below
         // the bottom counts.
-        float r = 0.5f * m_Collider2D.bounds.size.y;
+        float rayLength = 0.5f * m_Collider2D.bounds.size.y;
 
-        Debug.DrawRay(new Vector2(c.x, c.y), Vector2.down * r, Color.black);
+        Debug.DrawRay(new Vector2(center.x, center.y), Vector2.down * rayLength, Color.black);
 
         // Only the first hit is used; the buffer holds up to 3.
-        if (Physics2D.RaycastNonAlloc(new Vector2(c.x, c.y), Vector2.down, m_FoundHits, r, m_GroundMask) > 0)
+        if (Physics2D.RaycastNonAlloc(new Vector2(center.x, center.y), Vector2.down, m_FoundHits, rayLength, m_GroundMask) > 0)
         {
             m_Ground = m_FoundHits[0].collider.gameObject;
             //玩家去到了其他地点
