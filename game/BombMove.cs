@@ -141,11 +141,11 @@ public class BombMove : MonoBehaviour
         //触发创建
         Addressables.LoadAssetAsync<GameObject>("GroundBomb").Completed += (handle) =>
         {
-            GameObject effObj_ready = handle.Result;
-            if (effObj_ready != null)
+            GameObject bombPrefab = handle.Result;
+            if (bombPrefab != null)
             {
                 // The bomb is placed at the drop point and sorted by the ground under it.
-                GameObject go = GameObject.Instantiate(effObj_ready, transform.position, Quaternion.identity);
+                GameObject go = GameObject.Instantiate(bombPrefab, transform.position, Quaternion.identity);
                 go.AddComponent<GroundBomb>();
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
                 sr.sortingLayerID = SortingLayer.NameToID(ProjectDefine.SORTING_LAYER_ROLE);
