@@ -155,12 +155,12 @@ public class BombBoxPanel : MonoBehaviour
 
             // The UI camera's screen point is turned into a main-camera world point so the drag
             // copy appears under the button.
-            Vector3 screenpos = UnityEngine.Camera.main.ScreenToWorldPoint(point);
-            screenpos.z = 0;
-            PLog.Debug("screenPos: {0},{1}, worldPos: {2},{3}", point.x, point.y, screenpos.x, screenpos.y);
+            Vector3 worldPos = UnityEngine.Camera.main.ScreenToWorldPoint(point);
+            worldPos.z = 0;
+            PLog.Debug("screenPos: {0},{1}, worldPos: {2},{3}", point.x, point.y, worldPos.x, worldPos.y);
             m_FingerDown.IgnoreStartedOverGui = false;
 
-            m_BombMove = GameObject.Instantiate(m_BombMovePrefab, screenpos, Quaternion.identity);
+            m_BombMove = GameObject.Instantiate(m_BombMovePrefab, worldPos, Quaternion.identity);
             m_BombMove.transform.localScale = Vector2.one * 2.6f;
         };
         EventTriggerListener.Get(m_BombBtn.gameObject).onUp = delegate (GameObject p)
