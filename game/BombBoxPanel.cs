@@ -185,9 +185,9 @@ public class BombBoxPanel : MonoBehaviour
             // happens to it next.
             m_BombBtn.gameObject.SetActive(false);
             m_LeanSelect.Select(finger, m_Selectable);
-            BombMove ballMove = m_BombMove.AddComponent<BombMove>();
-            ballMove.Init(m_BombBtn.gameObject);
-            ballMove.SetSelectable(m_Selectable);
+            BombMove bombMove = m_BombMove.AddComponent<BombMove>();
+            bombMove.Init(m_BombBtn.gameObject);
+            bombMove.SetSelectable(m_Selectable);
         }
     }
     void Update()
