@@ -16,14 +16,14 @@ public class CameraMoveAdjust : MonoBehaviour
     {
         m_MainCamera = Camera.main;
         //查找地图背景图
-        GameObject obj = GameObject.FindGameObjectWithTag(ProjectDefine.MAP_BACKIMAGE_TAG);
-        if(obj!=null)
+        GameObject mapBackground = GameObject.FindGameObjectWithTag(ProjectDefine.MAP_BACKIMAGE_TAG);
+        if(mapBackground!=null)
         {
             
             // The sprite's position is treated as the map centre, so its edges are this position
             // plus or minus half of bounds.size.
-            m_MapPos = obj.transform.position;
-            m_MapSize = obj.GetComponent<SpriteRenderer>().bounds.size;
+            m_MapPos = mapBackground.transform.position;
+            m_MapSize = mapBackground.GetComponent<SpriteRenderer>().bounds.size;
             PLog.Debug("size: "+ m_MapSize.x.ToString()+","+ m_MapSize.y.ToString());
             LeanCameraMove _cameraMove = m_MainCamera.GetComponent<LeanCameraMove>();
             if(_cameraMove!=null)
