@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class NewBehaviourScript : MonoBehaviour
 {
-    private Color c1 = new Color(0, 1, 1, 1);
-    private Color c2 = new Color(1, 1, 1, 1);
+    private Color cyan = new Color(0, 1, 1, 1);
+    private Color white = new Color(1, 1, 1, 1);
 
     public Image image01;
 
@@ -26,11 +26,11 @@ public class NewBehaviourScript : MonoBehaviour
             // Even press counts give cyan, so the first press turns the image cyan.
             if (index % 2 == 0)
             {
-                image01.color = c1;
+                image01.color = cyan;
             }
             else
             {
-                image01.color = c2;
+                image01.color = white;
             }
 
             index++;
