@@ -184,10 +184,10 @@ public class StartMenuUI : BaseUIForm
     {
       // The slot is reset to 0 after the record is deleted, so the button turns into a new-game
       // button again.
-      RecordBtn delBtn = UnityHelper.GetComponent<RecordBtn>(btn.transform.parent.gameObject, "RecordBtn");
-      PlayerRecordManager.Instance.DelRecord(delBtn.RecordID);
-      delBtn.SetRecordID(0);
-      delBtn.SetBtnTxt(LanguageMgr.Instance.Get(DefineParam.E_LANGUAGE_CSV.ui, (int)DefineParam.E_UI_LANGUAGE.新游戏));
+      RecordBtn recordBtn = UnityHelper.GetComponent<RecordBtn>(btn.transform.parent.gameObject, "RecordBtn");
+      PlayerRecordManager.Instance.DelRecord(recordBtn.RecordID);
+      recordBtn.SetRecordID(0);
+      recordBtn.SetBtnTxt(LanguageMgr.Instance.Get(DefineParam.E_LANGUAGE_CSV.ui, (int)DefineParam.E_UI_LANGUAGE.新游戏));
 
       btn.GetComponent<Button>().interactable = false;
     }
