@@ -141,8 +141,8 @@ public class LevelRecordUI : BaseUIForm
     private Vector3 Clear_Pivot_Offset(RectTransform rec)
     {
         Vector3 center = new Vector3((0.5f - rec.pivot.x) * rec.rect.width, (0.5f - rec.pivot.y) * rec.rect.height, 0);
-        Vector3 mm = rec.localPosition + center;
-        return rec.parent.TransformPoint(mm);
+        Vector3 centerLocalPos = rec.localPosition + center;
+        return rec.parent.TransformPoint(centerLocalPos);
     }
 
     /// <summary>
@@ -164,9 +164,9 @@ public class LevelRecordUI : BaseUIForm
         // Offset divided by scrollable length gives the fraction of normalizedPosition to move.
         float diry = targetOffset.y / contentOffsetY;
 
-        Vector2 vv = new Vector2(dirx, diry);
-        Vector2 aaa = m_ScrollRect.normalizedPosition - vv;
-        return new Vector2(Mathf.Clamp01(aaa.x), Mathf.Clamp01(aaa.y));
+        Vector2 offsetRatio = new Vector2(dirx, diry);
+        Vector2 scrollPos = m_ScrollRect.normalizedPosition - offsetRatio;
+        return new Vector2(Mathf.Clamp01(scrollPos.x), Mathf.Clamp01(scrollPos.y));
     }
 
     void OnWatchVideoMsg(object p)
