@@ -105,8 +105,7 @@ public class LevelRecordUI : BaseUIForm
             item.UpdateLevelContext();
         }
         // Levels 1-18 are on panel 0, 19-36 on panel 1, and so on.
-        Vector2 v2 = CenterPoint(m_PanelList[(m_PlayerRecord.GetTopLevel() - 1) / LevelPanel.PANEL_LEVEL_NUM].GetComponent<RectTransform>());
-        m_ScrollRect.normalizedPosition = v2;
+        m_ScrollRect.normalizedPosition = CenterPoint(m_PanelList[(m_PlayerRecord.GetTopLevel() - 1) / LevelPanel.PANEL_LEVEL_NUM].GetComponent<RectTransform>());
         
         if (PangleAdManager.Instance.ExpressRewardAdIsLoad() == false)
         {
