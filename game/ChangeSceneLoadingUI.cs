@@ -33,7 +33,7 @@ public class ChangeSceneLoadingUI : BaseUIForm
     {
         m_LoadingStatus = 0;
         m_LoadingBar.fillAmount = 0;
-        this.ReceiveMessage(UICmd.Game, UIParam.ChangeSceneLoadingProcess, this.SetNeedUpdateRourcesNum);
+        this.ReceiveMessage(UICmd.Game, UIParam.ChangeSceneLoadingProcess, this.SetLoadingProcess);
 
     }
 
@@ -49,7 +49,7 @@ public class ChangeSceneLoadingUI : BaseUIForm
 
     private void OnDestroy()
     {
-        MessageCenter.RemoveMsgListener(UICmd.Game, UIParam.ChangeSceneLoadingProcess, this.SetNeedUpdateRourcesNum);
+        MessageCenter.RemoveMsgListener(UICmd.Game, UIParam.ChangeSceneLoadingProcess, this.SetLoadingProcess);
         this.m_LoadingBar = null;
         this.m_LoadingText = null;
 
@@ -58,7 +58,7 @@ public class ChangeSceneLoadingUI : BaseUIForm
     /// <summary>
     /// The value is rounded up, so 99.2 shows as 100 and the bar fills fully before loading ends.
     /// </summary>
-    public void SetNeedUpdateRourcesNum(object data)
+    public void SetLoadingProcess(object data)
     {
         float loadProcess = float.Parse(data.ToString());
         m_LoadingStatus = Mathf.CeilToInt(loadProcess);
