@@ -70,10 +70,10 @@ public class LoadingUI : BaseUIForm
 
     public void SetCurrentUpdateResourceData(object data)
     {
-        // Any other data type gives null, and then d.m_LoadProcess throws.
-        LoadingUIData d = data as LoadingUIData;
-        m_LoadingStatus = d.m_LoadProcess;
-        m_UpdateText.text = d.m_LoadResource;
+        // Any other data type gives null, and then loadingData.m_LoadProcess throws.
+        LoadingUIData loadingData = data as LoadingUIData;
+        m_LoadingStatus = loadingData.m_LoadProcess;
+        m_UpdateText.text = loadingData.m_LoadResource;
     }
 
     private void Update()
