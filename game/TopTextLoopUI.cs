@@ -7,7 +7,7 @@ using UIFrame;
 /// </summary>
 public class TopTextLoopUI : UIFrame.BaseUIForm
 {
-    Text m_TextMeshPro;
+    Text m_Text;
     ScrollRect m_ScorllRect;
     float m_LoopSpeed = 0.02f;
 
@@ -16,7 +16,7 @@ public class TopTextLoopUI : UIFrame.BaseUIForm
     void Awake()
     {
         CurrentUIType.UIForms_Type = UIFormType.Fixed;
-        m_TextMeshPro = UnityHelper.GetComponent<Text>(gameObject, "Text");
+        m_Text = UnityHelper.GetComponent<Text>(gameObject, "Text");
         m_TextRectRans = UnityHelper.GetComponent<RectTransform>(gameObject, "Text");
         m_ScorllRect = GetComponent<ScrollRect>();
     }
@@ -45,7 +45,7 @@ public class TopTextLoopUI : UIFrame.BaseUIForm
         }
 
         m_TextRectRans.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, len);
-        m_TextMeshPro.text = tip;
+        m_Text.text = tip;
         m_ScorllRect.horizontalNormalizedPosition = 0;
     }
 }
