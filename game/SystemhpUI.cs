@@ -37,13 +37,11 @@ public class SystemHpUI : BaseUIForm
         m_WaveBtn.interactable = true;
 
         ReceiveMessage(UICmd.Game, UIParam.CampHp, (p) => {
-            int hp = (int)p;
-            SetHp(hp);
+            SetHp((int)p);
         });
 
         ReceiveMessage(UICmd.Game, UIParam.CampGold, (p) => {
-            int cost = (int)p;
-            SetGold(cost);
+            SetGold((int)p);
         });
 
         ReceiveMessage(UICmd.Game, UIParam.MonsterWave, (p) => {
