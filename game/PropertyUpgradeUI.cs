@@ -88,9 +88,9 @@ public class PropertyUpgradeUI : BaseUIForm
 
         PlayerRecord record = PlayerRecordManager.Instance.GetCurrentRecord();
 
-        // Builds a row for each type from TOWER_SOLDIER_NUM while its int value is below 6, and
+        // Builds a row for each type from TOWER_SOLDIER_NUM while it is below MAX, and
         // selects the first so the upgrade button always has a target.
-        for (PropertyType type = PropertyType.TOWER_SOLDIER_NUM; (int)type < 6; ++type)
+        for (PropertyType type = PropertyType.TOWER_SOLDIER_NUM; type < PropertyType.MAX; ++type)
         {
             PropertyUpgradeItemPanel item = GameObject.Instantiate(m_Prefab, m_ListPanel).AddComponent<PropertyUpgradeItemPanel>();
             item.Init(m_ToggleGroup);
