@@ -88,10 +88,10 @@ public class PropertyUpgradeItemPanel : MonoBehaviour
                 m_CurrentValue.text = config.Value.ToString();
                 m_Cost.text = config.Cost.ToString();
 
-                XmlModel.PropertyUpgradeConfig config2 = XmlDataManager.Instance.GetPropertyUpgradeConfig(property.Prop, property.Level + 1);
-                if(config2 != null)
+                XmlModel.PropertyUpgradeConfig nextConfig = XmlDataManager.Instance.GetPropertyUpgradeConfig(property.Prop, property.Level + 1);
+                if(nextConfig != null)
                 {
-                    m_NextValue.text = config2.Value.ToString();
+                    m_NextValue.text = nextConfig.Value.ToString();
                 }
                 else
                 {
@@ -108,10 +108,10 @@ public class PropertyUpgradeItemPanel : MonoBehaviour
             m_Btn.interactable = false;
             m_CurrentValue.text = config.Value.ToString();
             m_Cost.text = config.Cost.ToString();
-            XmlModel.PropertyUpgradeConfig config3 = XmlDataManager.Instance.GetPropertyUpgradeConfig((int)propertyType, 2);
-            if (config3 != null)
+            XmlModel.PropertyUpgradeConfig nextConfig = XmlDataManager.Instance.GetPropertyUpgradeConfig((int)propertyType, 2);
+            if (nextConfig != null)
             {
-                m_NextValue.text = config3.Value.ToString();
+                m_NextValue.text = nextConfig.Value.ToString();
             }
         }
     }
@@ -143,10 +143,10 @@ public class PropertyUpgradeItemPanel : MonoBehaviour
         else
         {
             // With no owned property, the first purchase costs the level 1 price.
-            XmlModel.PropertyUpgradeConfig config2 = XmlDataManager.Instance.GetPropertyUpgradeConfig((int)m_PropertyType, 1);
-            if (config2 != null)
+            XmlModel.PropertyUpgradeConfig firstConfig = XmlDataManager.Instance.GetPropertyUpgradeConfig((int)m_PropertyType, 1);
+            if (firstConfig != null)
             {
-                cost = config2.Cost;
+                cost = firstConfig.Cost;
             }
         }
 
