@@ -469,14 +469,14 @@ namespace UIFrame
         /// Instantiates one copy, parents it by form type, hides it and caches it under uiName.
         /// SetParent with false keeps the prefab's local RectTransform values.
         /// </summary>
-        BaseUIForm LoadUIResourceCompelete(string uiName, GameObject goCloneUIPrefab)
+        BaseUIForm LoadUIResourceCompelete(string uiName, GameObject uiPrefab)
         {
             BaseUIForm baseUGUIForm = null;
-            if (goCloneUIPrefab != null)
+            if (uiPrefab != null)
             {
                 // For an active prefab, Instantiate runs the form's Awake, where subclasses set
                 // the CurrentUIType read just below.
-                GameObject goCloneUIPrefab1 = GameObject.Instantiate(goCloneUIPrefab) as GameObject;
+                GameObject goCloneUIPrefab1 = GameObject.Instantiate(uiPrefab) as GameObject;
                 baseUGUIForm = goCloneUIPrefab1.GetComponent<BaseUIForm>();
 
                 if (baseUGUIForm == null)
