@@ -476,8 +476,8 @@ namespace UIFrame
             {
                 // For an active prefab, Instantiate runs the form's Awake, where subclasses set
                 // the CurrentUIType read just below.
-                GameObject goCloneUIPrefab1 = GameObject.Instantiate(uiPrefab) as GameObject;
-                baseUGUIForm = goCloneUIPrefab1.GetComponent<BaseUIForm>();
+                GameObject goCloneUIPrefab = GameObject.Instantiate(uiPrefab) as GameObject;
+                baseUGUIForm = goCloneUIPrefab.GetComponent<BaseUIForm>();
 
                 if (baseUGUIForm == null)
                 {
@@ -492,20 +492,20 @@ namespace UIFrame
                 {
                     //普通窗体
                     case UIFormType.Normal:
-                        goCloneUIPrefab1.transform.SetParent(m_TraNormal, false);
+                        goCloneUIPrefab.transform.SetParent(m_TraNormal, false);
                         break;
                     //固定窗体
                     case UIFormType.Fixed:
-                        goCloneUIPrefab1.transform.SetParent(m_TraFixed, false);
+                        goCloneUIPrefab.transform.SetParent(m_TraFixed, false);
                         break;
                     //弹窗窗体
                     case UIFormType.PopUp:
-                        goCloneUIPrefab1.transform.SetParent(m_TraPopUp, false);
+                        goCloneUIPrefab.transform.SetParent(m_TraPopUp, false);
                         break;
                 }
 
                 //隐藏
-                goCloneUIPrefab1.SetActive(false);
+                goCloneUIPrefab.SetActive(false);
                 //把克隆窗体缓存到UIManager的缓存集合中
                 m_DicAllUIForms.Add(uiName, baseUGUIForm);
                 
