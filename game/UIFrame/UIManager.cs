@@ -476,7 +476,7 @@ namespace UIFrame
             {
                 // For an active prefab, Instantiate runs the form's Awake, where subclasses set
                 // the CurrentUIType read just below.
-                GameObject goCloneUIPrefab = GameObject.Instantiate(uiPrefab) as GameObject;
+                GameObject goCloneUIPrefab = GameObject.Instantiate(uiPrefab);
                 baseUGUIForm = goCloneUIPrefab.GetComponent<BaseUIForm>();
 
                 if (baseUGUIForm == null)
