@@ -362,8 +362,7 @@ namespace UIFrame
             //防止跳转后名称没改,因为堆栈形式跳转时引用的是之前的对象
             if (res == null)
             {
-                var str = uiName + "(Clone)";
-                return GetCurrentShowUI(str);
+                return GetCurrentShowUI(uiName + "(Clone)");
             }
 
             return res;
