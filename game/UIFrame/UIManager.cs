@@ -627,8 +627,7 @@ namespace UIFrame
         {
             foreach (var pair in m_DicCurrentShowUIForms)
             {
-                BaseUIForm baseUIFormTemp = pair.Value;
-                baseUIFormTemp.Hiding();
+                pair.Value.Hiding();
             }
             //为了在跳转的时候可以立刻让当前栈顶的ui也被记录下来，不用在回ui的时候当前栈顶还不是要跳转过去那个ui
             if (m_DicCurrentStackUIForms.Count > 0)
@@ -662,8 +661,7 @@ namespace UIFrame
             //把隐藏的赋回去
             foreach (var pair in m_DicCurrentShowUIForms)
             {
-                BaseUIForm baseUIFormTemp = pair.Value;
-                baseUIFormTemp.ReDisplay();
+                pair.Value.ReDisplay();
             }
             //这边处理主要是要清除因为压栈带来的未出栈的问题，比如跳到某个界面，那个界面因为栈的操作，界面也会被加入到栈里，所以需要清除，不然会因为下面操作可能引起重复显示隐藏的情况
             if (m_DicCurrentStackUIForms.Count > 0)
