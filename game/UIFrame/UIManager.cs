@@ -72,7 +72,7 @@ namespace UIFrame
             // Without the UIRoot prefab InitUIRoot never runs, so every Addressables show request
             // keeps waiting on _IsUIRootNodeInitFinish.
             if (go) {
-                GameObject goCloneUIPrefabs = GameObject.Instantiate(go);
+                GameObject.Instantiate(go);
                 // Must follow the instantiation, because InitUIRoot finds the canvas by tag in the
                 // scene.
                 InitUIRoot();
