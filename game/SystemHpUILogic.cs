@@ -30,8 +30,8 @@ public class SystemHpUILogic : UILogicBase
         SetBinding(BattleAttr.HP, SetHp);
         SetBinding(BattleAttr.GOLD, SetGold);
         SetBinding(BattleAttr.MONSTER_WAVE, (int wave)=>{
-            string str = wave.ToString() +"/"+ SceneRoot.Instance.LevelDataConfig.BoCi.ToString();
-            MessageCenter.SendMessage(UICmd.Game, UIParam.MonsterWave, str);
+            string waveText = wave.ToString() +"/"+ SceneRoot.Instance.LevelDataConfig.BoCi.ToString();
+            MessageCenter.SendMessage(UICmd.Game, UIParam.MonsterWave, waveText);
         });
 
         SetBinding(BattleAttr.KILL_BOMB_COUNTER, (int count) => {
