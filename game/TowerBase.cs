@@ -286,15 +286,15 @@ public class TowerBase : MonoBehaviour
         switch (index)
         {
             case TowerType.TOWER_ARROW:
-                return 5000;
+                return (int)TowerIDEnum.ARROW_TOWER_ID;
             case TowerType.TOWER_SOLDIER:
-                return 5010;
+                return (int)TowerIDEnum.SOLDIER_TOWER_ID;
             case TowerType.TOWER_SPRING:
-                return 6020;
+                return (int)TowerIDEnum.SPRING_TOWER_ID;
             case TowerType.TOWER_CLOUD:
-                return 5025;
+                return (int)TowerIDEnum.CLOUD_TOWER_ID;
             case TowerType.TOWER_TURRET:
-                return 6000;
+                return (int)TowerIDEnum.TURRET_TOWER_ID;
 
             default:
                 return 0;
