@@ -497,25 +497,25 @@ public class TowerBase : MonoBehaviour
             }
         }
     }
-    int m;
+    int m_OutLineShineCount;
     public void SetOutLineShine()
     {
         // Compares by name because the renderer's material may be a renamed copy; Contains matches
         // a name with suffixes such as " (Instance)".
         if (!m_Renderer.material.name.Contains(m_OutLineMaterial.name))
         {
-            PLog.Debug(gameObject, " SetOutLineShine: {0}, m: {1}", m_OutLineMaterial.name, m++);
+            PLog.Debug(gameObject, " SetOutLineShine: {0}, m: {1}", m_OutLineMaterial.name, m_OutLineShineCount++);
             m_Renderer.material = m_OutLineMaterial;
         }
 
     }
-    int n;
+    int m_ResetMaterialCount;
     public void ResetMaterial()
     {
         // Restores the material captured in Init before any outline was applied.
         if (m_Renderer.material != m_OldMaterail)
         {
-            PLog.Debug(gameObject, " ResetMaterial: {0}, n: {1}", m_OldMaterail.name, n++);
+            PLog.Debug(gameObject, " ResetMaterial: {0}, n: {1}", m_OldMaterail.name, m_ResetMaterialCount++);
             m_Renderer.material = m_OldMaterail;
         }
 
