@@ -281,9 +281,9 @@ public class TowerBase : MonoBehaviour
     /// <summary>
     /// Unknown types map to 0, which is then used as a config ID.
     /// </summary>
-    public static int GetTowerIDByType(TowerType index)
+    public static int GetTowerIDByType(TowerType towerType)
     {
-        switch (index)
+        switch (towerType)
         {
             case TowerType.TOWER_ARROW:
                 return (int)TowerIDEnum.ARROW_TOWER_ID;
@@ -305,12 +305,12 @@ public class TowerBase : MonoBehaviour
     /// <summary>
     /// 显示出塔
     /// </summary>
-    /// <param name="index"></param>
-    public void ShowTower(TowerType index)
+    /// <param name="towerType"></param>
+    public void ShowTower(TowerType towerType)
     {
         // ID and type are stored only after payment, so a build refused for lack of gold changes
         // neither.
-        int towerID = GetTowerIDByType(index);
+        int towerID = GetTowerIDByType(towerType);
         XmlModel.TowerDataConfig towerDataConfig = XmlModel.XmlDataManager.Instance.GetTowerDataConfig(towerID);
         // 花费
         if (!BuilidTowerRemoveGold(towerDataConfig.Cost))
@@ -318,7 +318,7 @@ public class TowerBase : MonoBehaviour
             return;
         }
         m_TowerID = towerID;
-        m_TowerType = index;
+        m_TowerType = towerType;
 
 
         Addressables.LoadAssetAsync<GameObject>(towerDataConfig.Resource).Completed += handle =>
