@@ -206,18 +206,18 @@ public class TowerBase : MonoBehaviour
     }
 
 
-    public void AddSoldier(RoleBehaviour obj)
+    public void AddSoldier(RoleBehaviour soldier)
     {
         // A soldier is added at most once.
-        if (m_SoldierList.IndexOf(obj) == -1)
+        if (m_SoldierList.IndexOf(soldier) == -1)
         {
-            m_SoldierList.Add(obj);
+            m_SoldierList.Add(soldier);
         }
     }
 
-    public void RemoveSoldier(RoleBehaviour obj)
+    public void RemoveSoldier(RoleBehaviour soldier)
     {
-        int index = m_SoldierList.IndexOf(obj);
+        int index = m_SoldierList.IndexOf(soldier);
         if (index != -1)
         {
             m_SoldierList.RemoveAt(index);
