@@ -143,10 +143,10 @@ public class TowerBase : MonoBehaviour
             GameObject asset = handle.Result;
             if (asset)
             {
-                GameObject obj = Instantiate(asset, transform.position + Vector3.down * 0.5f, Quaternion.identity);
-                m_HeadObj = obj.GetComponent<HeadObj>();
+                GameObject headGo = Instantiate(asset, transform.position + Vector3.down * 0.5f, Quaternion.identity);
+                m_HeadObj = headGo.GetComponent<HeadObj>();
                 m_HeadObj.Init(transform);
-                obj.transform.SetParent(transform);
+                headGo.transform.SetParent(transform);
 
                 // Hooked only once the head exists, so damage taken before loading finishes is not
                 // shown on the bar.
