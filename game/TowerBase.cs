@@ -106,8 +106,7 @@ public class TowerBase : MonoBehaviour
         m_Damageable.OnTakeDamage.AddListener(OnHit);
         m_CollapseTimerID = 0;
 
-        var propertyType = PropertyType.BUILDING_DEF;
-        PlayerProperty playerProperty = PlayerRecordManager.Instance.GetCurrentRecord().GetPropery(propertyType);
+        PlayerProperty playerProperty = PlayerRecordManager.Instance.GetCurrentRecord().GetPropery(PropertyType.BUILDING_DEF);
         // With no BUILDING_DEF property in the current record, or no upgrade config for its level,
         // the Damageable keeps whatever health its Init gave it.
         if (null != playerProperty)
