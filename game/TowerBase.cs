@@ -249,7 +249,7 @@ public class TowerBase : MonoBehaviour
 
     public void OnSelect(LeanFinger leanFinger)
     {
-        UIManager.GetInstance().ShowUIForm(UIDefine.BuildTowerUI, (Vector2)(transform.position + Vector3.up));
+        UIManager.GetInstance().ShowUIForm(UIDefine.BuildTowerUI, transform.position + Vector3.up);
         MessageCenter.SendMessage(UICmd.Tower, UIParam.SelectTowerBase, gameObject);
         // 通知引导
         EventDispatcher.TriggerEvent<GameObject>(SystemEvent.GuideTrigger, gameObject);
