@@ -137,8 +137,8 @@ public class Arrow : BaseObject
     {
         // Casts down half the collider height from its centre. Only ground directly under the
         // arrow counts, and only the ground it was aimed at.
-        Vector2 center = (Vector2)m_Collider2D.bounds.center;
-        Vector2 size = (Vector2)m_Collider2D.bounds.size;
+        Vector2 center = m_Collider2D.bounds.center;
+        Vector2 size = m_Collider2D.bounds.size;
         Debug.DrawRay(new Vector2(center.x, center.y), Vector2.down * size.y / 2f, Color.black);
 
         int totalHits = Physics2D.RaycastNonAlloc(new Vector2(center.x, center.y), Vector2.down, m_FoundHits, size.y / 2, m_GroundLayer);
