@@ -171,8 +171,8 @@ public class Arrow : BaseObject
             var screenPos = mainCamera.WorldToViewportPoint(transform.position);
             // True while the point is in front of the camera and inside the viewport, with a 0.01
             // margin. The arrow is returned once this stops holding.
-            var offScreen = screenPos.z > 0 && screenPos.x > -k_OffScreenError && screenPos.x < 1 + k_OffScreenError && screenPos.y > -k_OffScreenError && screenPos.y < 1 + k_OffScreenError;
-            if (!offScreen)
+            var onScreen = screenPos.z > 0 && screenPos.x > -k_OffScreenError && screenPos.x < 1 + k_OffScreenError && screenPos.y > -k_OffScreenError && screenPos.y < 1 + k_OffScreenError;
+            if (!onScreen)
             {
                 m_ArrowPoolObject.ReturnToPool();
             }
