@@ -112,8 +112,7 @@ public class Arrow : BaseObject
             m_TargetCollider2D = targetCollider;
             m_Damager.TargetCollider2D = m_TargetCollider2D;
 
-            var target = m_TargetCollider2D.bounds.center;
-            m_BesselCurve.m_EndPoint = target;
+            m_BesselCurve.m_EndPoint = m_TargetCollider2D.bounds.center;
             var middle = (transform.position + m_BesselCurve.m_EndPoint) / 2f;
             m_BesselCurve.Reset(middle.x);
         }
