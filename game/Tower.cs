@@ -215,10 +215,10 @@ public class Tower : BaseObject
             GameObject prafeb = handle.Result;
             if (prafeb)
             {
-                GameObject towerSpringGo = GameObject.Instantiate<GameObject>(prafeb, m_BoxCollider2D.bounds.center + Vector3.up * 1.2f, Quaternion.identity);
-                TowerHourGlass towerSpring = towerSpringGo.GetComponent<TowerHourGlass>();
-                towerSpring.Init();
-                towerSpringGo.transform.SetParent(transform);
+                GameObject towerHourGlassGo = GameObject.Instantiate<GameObject>(prafeb, m_BoxCollider2D.bounds.center + Vector3.up * 1.2f, Quaternion.identity);
+                TowerHourGlass towerHourGlass = towerHourGlassGo.GetComponent<TowerHourGlass>();
+                towerHourGlass.Init();
+                towerHourGlassGo.transform.SetParent(transform);
             }
         };
     }
