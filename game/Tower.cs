@@ -327,9 +327,9 @@ public class Tower : BaseObject
         foreach (var item in m_TargetObjList)
         {
             bool bFind = false;
-            foreach (var item1 in m_LastTargetObjList)
+            foreach (var lastTarget in m_LastTargetObjList)
             {
-                if (item1 == item)
+                if (lastTarget == item)
                 {
                     bFind = true;
                 }
@@ -355,9 +355,9 @@ public class Tower : BaseObject
         foreach (var item in m_LastTargetObjList)
         {
             bool bFind = false;
-            foreach (var item1 in m_TargetObjList)
+            foreach (var currentTarget in m_TargetObjList)
             {
-                if (item1 == item)
+                if (currentTarget == item)
                 {
                     bFind = true;
                 }
