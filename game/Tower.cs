@@ -150,10 +150,10 @@ public class Tower : BaseObject
 
     private void RemoveBuildMask()
     {
-        GameObject obj = UnityHelper.FindGameObjectByName(gameObject, "Tower").gameObject;
-        if (obj)
+        GameObject towerObj = UnityHelper.FindGameObjectByName(gameObject, "Tower").gameObject;
+        if (towerObj)
         {
-            obj.GetComponent<SpriteRenderer>().maskInteraction = SpriteMaskInteraction.None;
+            towerObj.GetComponent<SpriteRenderer>().maskInteraction = SpriteMaskInteraction.None;
             GameObject maskobj = UnityHelper.FindGameObjectByName(gameObject, "Mask").gameObject;
             if (maskobj)
             {
