@@ -165,11 +165,11 @@ public class Tower : BaseObject
     /// <summary>
     /// The int is cast to TowerType. Values with no case here only remove the build mask.
     /// </summary>
-    private void OnBuildAnimationComplete(int p)
+    private void OnBuildAnimationComplete(int towerType)
     {
-        PLog.Debug("OnBuildAnimationComplete: {0} ",p);
+        PLog.Debug("OnBuildAnimationComplete: {0} ",towerType);
         RemoveBuildMask();
-        switch ((TowerType)p)
+        switch ((TowerType)towerType)
         {
             case TowerType.TOWER_SOLDIER:
                 // 兵塔
