@@ -238,7 +238,6 @@ public class Tower : BaseObject
         TimerHeap.DelTimer(m_HideRangeTimerID);
         m_TowerBase.DrawAllTowerAttRange();
         m_TowerBase.ShowHpBar();
-        Vector3 pos = m_TowerBase.transform.position;
         TimerHeap.AddTimer(5000, 0, () => {
             UIManager.GetInstance().CloseUIForm(UIDefine.LevelUpTowerUI);
         });
