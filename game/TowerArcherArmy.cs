@@ -56,7 +56,6 @@ public class TowerArcherArmy : MonoBehaviour
                     m_TowerArchers[index] = towerArcher;
                     row = index / 2;
                     float xpos = 0;
-                    float towerW = m_Tower.TowerWidth;
                     // Even indices go left and odd go right by a third of the tower width. An even
                     // index that is the last archer stays centered. Each pair sits 0.8 units
                     // higher than the one before.
