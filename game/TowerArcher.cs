@@ -83,9 +83,9 @@ public class TowerArcher : BaseObject
 
     public void Init(Tower tower)
     {
-        ArrowPool.GetObjectPool("Arrow", (ArrowPool p) =>{
+        ArrowPool.GetObjectPool("Arrow", (ArrowPool pool) =>{
             
-            m_ArrowPool = p;
+            m_ArrowPool = pool;
         }, 10);
         m_IsBend = false;
 
