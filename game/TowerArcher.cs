@@ -195,14 +195,14 @@ public class TowerArcher : BaseObject
         if (targets.Count > 0)
         {
             //get random target
-            int i = Random.Range(0, targets.Count);
+            int targetIndex = Random.Range(0, targets.Count);
             m_ShootInterval = m_ShootIntervalConfig;
             // Targets further below the archer get a longer interval, by 10% of the configured
             // interval per tower radius of height difference. For example, with interval 2, a
             // 1-radius drop adds 0.2 s.
-            float heightOff = (transform.position.y - targets[i].transform.position.y) / m_Tower.AttRadius;
+            float heightOff = (transform.position.y - targets[targetIndex].transform.position.y) / m_Tower.AttRadius;
             m_ShootInterval += m_ShootIntervalConfig / 10 * heightOff;
-            SetTarget(targets[i]);
+            SetTarget(targets[targetIndex]);
         }
         else
         {
