@@ -100,10 +100,10 @@ public class TowerForBuildMove : MonoBehaviour
 
         };
 
-        float circleRadius = 0.1f;
+        float lineWidth = 0.1f;
         m_TowerRangeLineRender = gameObject.AddComponent<LineRenderer>();
-        m_TowerRangeLineRender.startWidth = circleRadius;
-        m_TowerRangeLineRender.endWidth = circleRadius;
+        m_TowerRangeLineRender.startWidth = lineWidth;
+        m_TowerRangeLineRender.endWidth = lineWidth;
         m_TowerRangeLineRender.useWorldSpace = false;
         m_TowerRangeLineRender.loop = true;
         // 36 segments need 37 points so the last point closes back at the first.
