@@ -148,12 +148,12 @@ public class SpringTowerEff : MonoBehaviour
         RoleBehaviour rb = collision.GetComponent<RoleBehaviour>();
         if (rb != null)
         {
-            int temp = m_RoleBehaviourList.IndexOf(rb);
-            if (temp != -1)
+            int index = m_RoleBehaviourList.IndexOf(rb);
+            if (index != -1)
             {
                 PLog.Debug("弹簧范围移除： {0}", rb.name);
 
-                m_RoleBehaviourList.RemoveAt(temp);
+                m_RoleBehaviourList.RemoveAt(index);
             }
         }
     }
