@@ -202,19 +202,19 @@ public class SpringTowerEff : MonoBehaviour
         // instead.
         if (m_RoleHelper.Count > 0)
         {
-            foreach (var helper in m_RoleHelper)
+            foreach (var soldier in m_RoleHelper)
             {
-                Jump jump = helper.GetComponent<Jump>();
+                Jump jump = soldier.GetComponent<Jump>();
                 // Only soldiers not already jumping and still on ground take the jump.
                 if (jump && jump.JumpState == JumpState.NONE)
                 {
-                    if (null == helper.CurrentGroundObj)
+                    if (null == soldier.CurrentGroundObj)
                     {
                         continue;
                     }
-                    helper.StopMoving();
-                    helper.SetSpringUp();
-                    helper.ForgetTarget();
+                    soldier.StopMoving();
+                    soldier.SetSpringUp();
+                    soldier.ForgetTarget();
                     jump.BeginJump(target);
                     PLog.Debug("TestSpring");
                 }
