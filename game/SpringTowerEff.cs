@@ -263,8 +263,8 @@ public class SpringTowerEff : MonoBehaviour
         int mask = 1 << LayerMask.NameToLayer(ProjectDefine.LAYER_FLY);
         // Uses x scale only, assuming uniform scale: radius 1 at scale 1.5 searches 1.5 units.
         float radius = m_RangeCollider.radius * transform.localScale.x;
-        Collider2D[] p = Physics2D.OverlapCircleAll(gameObject.transform.position, radius, mask);
-        foreach (var c in p)
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(gameObject.transform.position, radius, mask);
+        foreach (var c in colliders)
         {
             RoleBehaviour rb = c.GetComponent<RoleBehaviour>();
             if (rb)
