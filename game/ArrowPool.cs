@@ -14,10 +14,10 @@ public class ArrowPool : ObjectPool<ArrowPool, ArrowObject, Vector2>
     public string Name => m_Name;
     public AsyncOperationHandle m_Handle;
 
-    public void Init(string assetName, GameObject p, AsyncOperationHandle handle)
+    public void Init(string assetName, GameObject prefab, AsyncOperationHandle handle)
     {
         m_Name = assetName;
-        m_PoolObjectPrefab = p;
+        m_PoolObjectPrefab = prefab;
         m_Handle = handle;
         for (int i = 0; i < initialPoolCount; i++)
         {
