@@ -12,9 +12,9 @@ public class HeadObj : BaseObject
 
     private float m_LastHpChangeTimer;
 
-    public void Init(Transform transform)
+    public void Init(Transform ownerTransform)
     {
-        m_OwnerTransform = transform;
+        m_OwnerTransform = ownerTransform;
         m_RectTransform = GetComponent<RectTransform>();
         m_HpBar = UnityHelper.GetComponent<Image>(gameObject, "Bar");
         m_HpBarParent = UnityHelper.FindGameObjectByName(gameObject, "HpBar");
