@@ -89,10 +89,10 @@ public class TowerListUI : UIFrame.BaseUIForm
         m_TowerBtnList = new List<Button>();
         foreach (var btn in GameObject.FindGameObjectsWithTag("BuildTowerBtn"))
         {
-            var tep_BuildTowerBtn = btn.GetComponent<Button>();
-            if (tep_BuildTowerBtn != null)
+            var button = btn.GetComponent<Button>();
+            if (button != null)
             {
-                m_TowerBtnList.Add(tep_BuildTowerBtn);
+                m_TowerBtnList.Add(button);
             }
         }
 
