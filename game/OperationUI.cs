@@ -302,9 +302,9 @@ public class TowerListUI : UIFrame.BaseUIForm
             m_Selectable.DeselectOnUp = true;
             Debug.Log("SelectScreenPosition: add TowerForBuildMove " + m_TowerSpriteObj.name);
             m_LeanSelect.Select(finger, m_Selectable);
-            var tep_tower = m_TowerSpriteObj.AddComponent<TowerForBuildMove>();
-            tep_tower.Init(m_CurrentTowerType);
-            tep_tower.SetSelectable(m_Selectable);
+            var buildMove = m_TowerSpriteObj.AddComponent<TowerForBuildMove>();
+            buildMove.Init(m_CurrentTowerType);
+            buildMove.SetSelectable(m_Selectable);
         }
     }
 
