@@ -261,15 +261,15 @@ public class TowerListUI : UIFrame.BaseUIForm
         };
     }
 
-    void OnLoadTowerBuildRes(GameObject prefab,GameObject p)
+    void OnLoadTowerBuildRes(GameObject prefab,GameObject btn)
     {
         if (prefab)
         {
-            Debug.Log("m_TowerBuilid2TowerConfig: " + p.name);
-            m_CurrentTowerType = m_TowerBuilid2TowerConfig[p.name];
+            Debug.Log("m_TowerBuilid2TowerConfig: " + btn.name);
+            m_CurrentTowerType = m_TowerBuilid2TowerConfig[btn.name];
 
             // 将主摄像头中的屏幕空间位置转换为 UI 摄像头中的屏幕空间位置
-            var screenPoint = RectTransformUtility.WorldToScreenPoint(m_UICamera, p.transform.position);
+            var screenPoint = RectTransformUtility.WorldToScreenPoint(m_UICamera, btn.transform.position);
             // 将 UI 摄像头中的屏幕空间位置转换为主摄像头的世界空间位置 
             Vector3 _worldPos = Camera.main.ScreenToWorldPoint(screenPoint);
             // z is forced to 0 so the sprite sits on the 2D play plane and not at the camera's
