@@ -30,7 +30,7 @@ public class BesselCurve : BaseObject
             base.transform.rotation = Quaternion.Euler(new Vector3(base.transform.rotation.eulerAngles.x, 0, 0));
         }
 
-        m_ContorlPoint = m_StartPoint + new Vector3(x, y, 0); ;
+        m_ContorlPoint = m_StartPoint + new Vector3(x, y, 0);
         PLog.Debug("----------贝塞尔初始化 ，控制点({0},{1}", m_ContorlPoint.x, m_ContorlPoint.y);
     }
 

@@ -464,7 +464,7 @@ public class DragonAniController
         }
 
         // A later request overwrites an earlier queued one before it is applied.
-        m_Next = m_AniStates[dragonAniState]; ;
+        m_Next = m_AniStates[dragonAniState];
     }
 
     /// <summary>

@@ -109,11 +109,11 @@ public class MagicAttacker : BaseObject
             attackEffRender.sortingLayerID = SortingLayer.NameToID(ProjectDefine.SORTING_LAYER_ROLE);
             if (ground != null)
             {
-                attackEffRender.sortingOrder = EntryLayerManager.Instance.GetLayerOrderByType(ground, EntryLayerType.VFX); ; ;
+                attackEffRender.sortingOrder = EntryLayerManager.Instance.GetLayerOrderByType(ground, EntryLayerType.VFX);
             }
             else
             {
-                attackEffRender.sortingOrder = EntryLayerManager.Instance.GetLayerOrderByType(GameObject.FindGameObjectWithTag(ProjectDefine.BOTTOM_GROUND_TAG), EntryLayerType.VFX); ;
+                attackEffRender.sortingOrder = EntryLayerManager.Instance.GetLayerOrderByType(GameObject.FindGameObjectWithTag(ProjectDefine.BOTTOM_GROUND_TAG), EntryLayerType.VFX);
             }
         }
     }

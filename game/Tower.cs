@@ -89,7 +89,7 @@ public class Tower : BaseObject
         PLog.Debug(gameObject, "Tower::Init");
 
         m_TowerBase = towerBase;
-        this.m_GroundObj = towerBase.m_GroundObj; ;
+        this.m_GroundObj = towerBase.m_GroundObj;
         m_BoxCollider2D = UnityHelper.GetComponent<BoxCollider2D>(gameObject, "Tower");
         m_BoxCollider2D.isTrigger = true;
         m_TowerDataConfig = towerDataConfig;
