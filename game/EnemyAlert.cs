@@ -67,7 +67,7 @@ public class EnemyAlert : BaseObject
 
 	private void Update()
 	{
-		if (!m_IsPause && m_Point != null && !(m_LineRenderer == null))
+		if (!m_IsPause && m_Point != null && m_LineRenderer != null)
 		{
 			for (int i = 0; i < m_Point.Length; i++)
 			{
